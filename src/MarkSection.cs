@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain data holder. Every vector starts at zero, and intensity and lastIndex start at 0.
+/// </summary>
+public class MarkSection
+{
+    public float intensity;
+    public Vector3 pos        = Vector3   .zero;
+    public Vector3 normal     = Vector3   .zero;
+    public Vector4 tangent    = Vector4   .zero;
+    public Vector3 posl       = Vector3   .zero;
+    public Vector3 posr       = Vector3   .zero;
+    public int     lastIndex;
+}
