@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using CollisionLayer = Enums.CollisionLayer;
 
 /// <summary>
 /// A pickup that spins in place, punches its scale on pickup, then bursts particles and hides.

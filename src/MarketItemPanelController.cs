@@ -1,4 +1,3 @@
-using Gley.DailyRewards.Internal;
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;

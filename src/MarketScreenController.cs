@@ -1,4 +1,3 @@
-using Gley.DailyRewards.Internal;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

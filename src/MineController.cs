@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using UnityEngine;
+using CollisionLayer = Enums.CollisionLayer;
 
 /// <summary>
 /// A mine that blinks for activationTime once the player touches it, then explodes and hides.

@@ -7,7 +7,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
-using UnityEngine.Video;
 
 /// <summary>
 /// Top-level state machine; each To*State method swaps in the matching GameStates component.

@@ -86,9 +86,9 @@ namespace GameStates
             gameController.ToMarketState();
         }
 
-        public void OnBuyVehicleButtonClickEvent(VC.Catalog.CatalogItem vehicle)
+        public void OnBuyVehicleButtonClickEvent(CatalogItem vehicle)
         {
-            if(VC.Purchasing.VehiclePurchasingSystem.CanApply(game.player.grims, vehicle))
+            if(VehiclePurchasingSystem.CanApply(game.player.grims, vehicle))
             {
                 // Enum.Parse throws if the catalog id is not a VehicleID name, so this log line
                 // relies on catalog ids matching the enum exactly.
@@ -175,13 +175,13 @@ namespace GameStates
             CameraController.Instance.SetTarget(garageController.CurrentVehicle.transform);       
         }                              
 
-        private void ApplyVehiclePurchasingSystem(VC.Catalog.CatalogItem vehicle)
+        private void ApplyVehiclePurchasingSystem(CatalogItem vehicle)
         {
             // The popup is shown before the purchase resolves, so it appears even if Apply later
             // fails.
             ShowItemPurchasePopUp(vehicle);
 
-            VC.Purchasing.VehiclePurchasingSystem.Apply(game.player, vehicle).Then(item =>
+            VehiclePurchasingSystem.Apply(game.player, vehicle).Then(item =>
             {                
                 RefreshVehicleSelectionScreen();
             })

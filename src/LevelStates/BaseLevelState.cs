@@ -1,6 +1,4 @@
 using UnityEngine;
-using LevelOptions;
-using Assets.Scripts.Levels;
 using Firebase.Analytics;
 
 namespace LevelStates

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The typed commands: they stand in for the finger and for the physics engine's contacts.
+    /// </summary>
+    public static class Commands
+    {
+        public const float FrameTime = 1f / 30f;
+
+        /// <summary>Registers the scenes and loads the first one, as the player does on launch.</summary>
+        public static void Start()
+        {
+            SceneBuilders.Register();
+            SceneManager.LoadScene(0);
+            Wait(FrameTime);
+        }
+
+        /// <summary>Runs one command line; false on quit.</summary>
+        public static bool Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return true;
+            }
+            string argument = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(argument);
+                    break;
+                case "hold":
+                    Press(argument, true);
+                    break;
+                case "release":
+                    Press(argument, false);
+                    break;
+                case "swipe":
+                    Swipe(argument);
+                    break;
+                case "wait":
+                    Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+                    return true;
+                case "touch":
+                    Contacts.Touch(argument);
+                    break;
+                case "look":
+                    Console.Write(Look());
+                    return true;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("Unknown command: " + words[0]);
+                    return true;
+            }
+            Wait(0.1f);
+            return true;
+        }
+
+        /// <summary>Runs frames for the given simulated seconds.</summary>
+        public static void Wait(float seconds)
+        {
+            for (float t = 0f; t < seconds - 0.0001f; t += FrameTime)
+            {
+                EngineLoop.Step(FrameTime);
+            }
+        }
+
+        public static void Tap(string path)
+        {
+            Button button = Find<Button>(path, b => b.interactable);
+            if (button == null)
+            {
+                Console.WriteLine("No active button " + path);
+                return;
+            }
+            button.OnPointerClick(new PointerEventData(null));
+        }
+
+        private static void Press(string path, bool down)
+        {
+            MonoBehaviour target = Find<MonoBehaviour>(path, b => down ? b is IPointerDownHandler : b is IPointerUpHandler);
+            if (target == null)
+            {
+                Console.WriteLine("No active hold button " + path);
+                return;
+            }
+            if (down)
+            {
+                ((IPointerDownHandler)target).OnPointerDown(new PointerEventData(null));
+            }
+            else
+            {
+                ((IPointerUpHandler)target).OnPointerUp(new PointerEventData(null));
+            }
+        }
+
+        private static void Swipe(string direction)
+        {
+            TPM.SwipePanelController panel = Active<TPM.SwipePanelController>().FirstOrDefault();
+            if (panel == null)
+            {
+                Console.WriteLine("No swipe panel on screen");
+                return;
+            }
+            // A finger moving left drags from right to left.
+            float x = direction == "left" ? -300f : 300f;
+            PointerEventData drag = new PointerEventData(null) { pressPosition = new Vector2(500f, 500f), position = new Vector2(500f + x, 500f) };
+            panel.OnBeginDrag(drag);
+            panel.OnDrag(drag);
+            panel.OnEndDrag(drag);
+        }
+
+        /// <summary>The active component named PATH, or Screen/name where names repeat.</summary>
+        public static T Find<T>(string path, Func<T, bool> usable) where T : Component
+        {
+            string[] parts = path.Split('/');
+            return Active<T>().Where(c => c.name == parts[parts.Length - 1] && usable(c))
+                .FirstOrDefault(c => parts.Length == 1 || Ancestors(c.transform).Any(a => a.name == parts[0]));
+        }
+
+        public static IEnumerable<T> Active<T>() where T : Component
+        {
+            return Roots().SelectMany(r => r.GetComponentsInChildren<T>())
+                .Where(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)(object)c).enabled));
+        }
+
+        public static IEnumerable<GameObject> Roots()
+        {
+            return Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects())
+                .Concat(SceneManager.GetSceneByName("DontDestroyOnLoad").IsValid() ? SceneManager.GetSceneByName("DontDestroyOnLoad").GetRootGameObjects() : new GameObject[0])
+                .Distinct();
+        }
+
+        private static IEnumerable<Transform> Ancestors(Transform t)
+        {
+            for (t = t.parent; t != null; t = t.parent)
+            {
+                yield return t;
+            }
+        }
+
+        /// <summary>What the player sees: the active screens and panels with their texts and buttons, the balances and the states.</summary>
+        public static string Look()
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (BaseMonoBehaviour panel in Active<BaseMonoBehaviour>().Where(p => p.GetComponent<RectTransform>() != null && p.transform.parent != null))
+            {
+                List<string> seen = panel.GetComponentsInChildren<Text>().Where(t => Owner(t) == panel && !string.IsNullOrEmpty(t.text))
+                    .Select(t => "\"" + t.text + "\"")
+                    .Concat(panel.GetComponentsInChildren<Button>().Where(b => Owner(b) == panel)
+                        .Select(b => "[" + b.name + (b.interactable ? "" : " (off)") + "]")).ToList();
+                text.AppendLine(panel.name + ": " + string.Join(" ", seen));
+            }
+            GameController game = Active<GameController>().FirstOrDefault();
+            if (game != null && game.game.player != null)
+            {
+                text.AppendLine("coins " + game.game.player.coins.value + ", grims " + game.game.player.grims.value);
+            }
+            text.AppendLine("states: " + string.Join(", ", Active<StateMachine>().Where(m => m.CurrentState != null)
+                .Select(m => m.name + " " + m.CurrentState.GetType().Name)));
+            return text.ToString();
+        }
+
+        /// <summary>The nearest screen or panel that holds a UI element.</summary>
+        private static BaseMonoBehaviour Owner(Component c)
+        {
+            return c.GetComponentInParent<BaseMonoBehaviour>() is BaseMonoBehaviour own && own.gameObject == c.gameObject
+                ? Ancestors(c.transform).Select(a => a.GetComponent<BaseMonoBehaviour>()).FirstOrDefault(b => b != null) ?? own
+                : c.GetComponentInParent<BaseMonoBehaviour>();
+        }
+    }
+}
