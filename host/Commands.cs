@@ -154,7 +154,7 @@ namespace Host
         public static string Look()
         {
             StringBuilder text = new StringBuilder();
-            foreach (BaseMonoBehaviour panel in Active<BaseMonoBehaviour>().Where(p => p.GetComponent<RectTransform>() != null && p.transform.parent != null))
+            foreach (BaseMonoBehaviour panel in Active<BaseMonoBehaviour>().Where(p => Ancestors(p.transform).Any(a => a.GetComponent<ViewController>() != null || a.GetComponent<LoadScreenController>() != null)))
             {
                 List<string> seen = panel.GetComponentsInChildren<Text>().Where(t => Owner(t) == panel && !string.IsNullOrEmpty(t.text))
                     .Select(t => "\"" + t.text + "\"")

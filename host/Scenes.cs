@@ -67,6 +67,8 @@ namespace Host
             }
 
             Vehicles.Fill(game.garageController, game.levelController);
+            Menus.Fill(game);
+            LevelViews.Fill(game);
         }
 
         /// <summary>The loader cycles through its icons.</summary>

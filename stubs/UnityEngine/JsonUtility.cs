@@ -34,6 +34,14 @@ namespace UnityEngine
                 return members;
             }
 
+            /// <summary>Like Unity, a class without a parameterless constructor is still made.</summary>
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract contract = base.CreateObjectContract(objectType);
+                if (contract.DefaultCreator == null && !objectType.IsAbstract) contract.DefaultCreator = () => Clone.New(objectType);
+                return contract;
+            }
+
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 JsonProperty p = base.CreateProperty(member, memberSerialization);
