@@ -131,15 +131,8 @@ namespace Host
 
         public static IEnumerable<T> Active<T>() where T : Component
         {
-            return Roots().SelectMany(r => r.GetComponentsInChildren<T>())
+            return UnityEngine.Object.FindObjectsOfType<T>()
                 .Where(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)(object)c).enabled));
-        }
-
-        public static IEnumerable<GameObject> Roots()
-        {
-            return Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects())
-                .Concat(SceneManager.GetSceneByName("DontDestroyOnLoad").IsValid() ? SceneManager.GetSceneByName("DontDestroyOnLoad").GetRootGameObjects() : new GameObject[0])
-                .Distinct();
         }
 
         private static IEnumerable<Transform> Ancestors(Transform t)
@@ -150,34 +143,47 @@ namespace Host
             }
         }
 
-        /// <summary>What the player sees: the active screens and panels with their texts and buttons, the balances and the states.</summary>
+        /// <summary>What the player sees: the active screens and panels with their texts and buttons, the balances, the music and the states.</summary>
         public static string Look()
         {
             StringBuilder text = new StringBuilder();
-            foreach (BaseMonoBehaviour panel in Active<BaseMonoBehaviour>().Where(p => Ancestors(p.transform).Any(a => a.GetComponent<ViewController>() != null || a.GetComponent<LoadScreenController>() != null)))
+            List<Component> ui = Active<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Cast<Component>().Concat(Active<Button>()).ToList();
+            foreach (IGrouping<Transform, Component> panel in ui.GroupBy(Owner).Where(g => g.Key != null))
             {
-                List<string> seen = panel.GetComponentsInChildren<Text>().Where(t => Owner(t) == panel && !string.IsNullOrEmpty(t.text))
-                    .Select(t => "\"" + t.text + "\"")
-                    .Concat(panel.GetComponentsInChildren<Button>().Where(b => Owner(b) == panel)
-                        .Select(b => "[" + b.name + (b.interactable ? "" : " (off)") + "]")).ToList();
-                text.AppendLine(panel.name + ": " + string.Join(" ", seen));
+                text.AppendLine(panel.Key.name + ": " + string.Join(" ", panel.Select(c => c is Text
+                    ? "\"" + ((Text)c).text + "\""
+                    : "[" + c.name + (((Button)c).interactable ? "" : " (off)") + (Selected(c) ? " *" : "") + "]")));
             }
             GameController game = Active<GameController>().FirstOrDefault();
             if (game != null && game.game.player != null)
             {
                 text.AppendLine("coins " + game.game.player.coins.value + ", grims " + game.game.player.grims.value);
             }
+            AudioSystem audio = Active<AudioSystem>().FirstOrDefault();
+            if (audio != null)
+            {
+                AudioSourceController music = audio.musicAudioSourceController;
+                text.AppendLine("music: " + (music.IsPlaying ? music.Clip.name : "none") + (music.IsMuted ? " (muted)" : "")
+                    + ", sound " + (audio.sfxAudioSourceControllers.All(s => s.IsMuted) ? "muted" : "on")
+                    + ", quality " + QualitySettings.names[QualitySettings.GetQualityLevel()]);
+            }
             text.AppendLine("states: " + string.Join(", ", Active<StateMachine>().Where(m => m.CurrentState != null)
                 .Select(m => m.name + " " + m.CurrentState.GetType().Name)));
             return text.ToString();
         }
 
-        /// <summary>The nearest screen or panel that holds a UI element.</summary>
-        private static BaseMonoBehaviour Owner(Component c)
+        /// <summary>A toggle shows its on panel when it is the chosen one.</summary>
+        private static bool Selected(Component button)
         {
-            return c.GetComponentInParent<BaseMonoBehaviour>() is BaseMonoBehaviour own && own.gameObject == c.gameObject
-                ? Ancestors(c.transform).Select(a => a.GetComponent<BaseMonoBehaviour>()).FirstOrDefault(b => b != null) ?? own
-                : c.GetComponentInParent<BaseMonoBehaviour>();
+            Transform on = button.transform.Find("onPanel");
+            return on != null && on.gameObject.activeSelf;
+        }
+
+        /// <summary>The nearest screen or panel that holds a UI element.</summary>
+        private static Transform Owner(Component c)
+        {
+            return Ancestors(c.transform).FirstOrDefault(a => a.GetComponent<Button>() == null
+                && (a.GetComponent<BaseMonoBehaviour>() != null || a.name.EndsWith("Panel")));
         }
     }
 }

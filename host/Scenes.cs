@@ -32,6 +32,8 @@ namespace Host
         private static void BuildLoad()
         {
             LoadScreenController load = Wiring.Make<LoadScreenController>("LoadScreen");
+            load.transform.Find("linkButton").SetParent(load.transform.Find("privacyPanel"), false);
+            load.transform.Find("acceptButton").SetParent(load.transform.Find("privacyPanel"), false);
             Loader(load.transform.Find("loaderController").GetComponent<LoaderController>());
         }
 
@@ -39,6 +41,7 @@ namespace Host
         {
             AudioSystem audio = Wiring.Make<AudioSystem>("AudioSystem");
             audio.gameObject.AddComponent<DontDestroyOnLoad>();
+            audio.musicAudioSourceController.GetComponent<AudioSource>().loop = true;
             audio.sfxAudioSourceControllers = Enum.GetValues(typeof(AudioLayer)).Cast<AudioLayer>().Skip(1)
                 .Select(layer => Wiring.Make<AudioSourceController>(layer.ToString(), audio.transform)).ToList();
             audio.audioClips = audioClipNames.Concat(Enum.GetNames(typeof(WorldType)))
@@ -52,6 +55,11 @@ namespace Host
             GameController game = Wiring.Make<GameController>("GameController");
             ViewController view = game.viewController;
             Loader((LoaderController)view.loaderController);
+
+            SettingsPanelController settings = view.settingsPanelController;
+            Toggles(settings, "musicToggleGroupController", Enum.GetNames(typeof(AudioMode)));
+            Toggles(settings, "sfxsToggleGroupController", Enum.GetNames(typeof(AudioMode)));
+            Toggles(settings, "qualityToggleGroupController", QualitySettings.names);
 
             // Every screen and panel is saved hidden; the states show them.
             foreach (BaseMonoBehaviour panel in typeof(ViewController).GetFields()
@@ -69,6 +77,14 @@ namespace Host
             Vehicles.Fill(game.garageController, game.levelController);
             Menus.Fill(game);
             LevelViews.Fill(game);
+        }
+
+        /// <summary>A toggle per choice, in the order of the values they stand for.</summary>
+        private static void Toggles(SettingsPanelController settings, string field, string[] names)
+        {
+            Transform group = settings.transform.Find(field);
+            Wiring.Set(group.GetComponent<ToggleGroupController>(), "toggleButtonControllers",
+                names.Select(name => Wiring.Make<ToggleButtonController>(name, group)).ToList());
         }
 
         /// <summary>The loader cycles through its icons.</summary>

@@ -156,9 +156,12 @@ public enum TractionType
     FWD, RWD, AWD
 }
 
+/// <summary>
+/// On first: a new player's settings start at the enum default, with music and sound on.
+/// </summary>
 public enum AudioMode
 {
-    Off, On
+    On, Off
 }
 
 public enum CameraMode

@@ -10,8 +10,8 @@ public class MarketPurchaseSystem
 
         InventoryService.PurchaseItem(catalogItem.id, catalogItem.price.code, catalogItem.price.value)
             .Then(item => {
-                OnItemPurchased(catalogItem, item, player);
                 DecreasePlayerCurrency(catalogItem, player);
+                OnItemPurchased(catalogItem, item, player);
             }).Catch(promise.Reject);
 
         return promise;

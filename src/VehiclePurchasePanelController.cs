@@ -25,10 +25,6 @@ public class VehiclePurchasePanelController : BaseMonoBehaviour
         // Removing first keeps exactly one listener even though Show runs once per vehicle shown.
         buyVehicleButton.onClick.RemoveListener(InvokeBuyVehicleButtonClick);
         buyVehicleButton.onClick.AddListener(InvokeBuyVehicleButtonClick);
-
-        // Buying needs at least the full price in grims; equal is enough, e.g. price 500 with 500
-        // grims enables the button.
-        buyVehicleButton.interactable = vehicle.price.value <= grims.value;
     }
 
     public void InvokeBuyVehicleButtonClick()

@@ -9,7 +9,7 @@ public class VehiclePurchasingSystem
     public static Promise<Item> Apply(Player player, CatalogItem vehicle) {
         Promise<Item> promise = new Promise<Item>();
 
-        player.coins.DecreaseValue(vehicle.price.value);
+        player.IncreaseCurrency(new Currency(vehicle.price.code, -vehicle.price.value));
 
         InventoryService.PurchaseItem(vehicle.id.ToString(), vehicle.price.code, vehicle.price.value)
             .Then(item => {

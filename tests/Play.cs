@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace Game.Tests
+namespace GameTests
 {
     /// <summary>
     /// Starts the game as the start program does, on a fresh engine and a fresh data folder, and
@@ -14,8 +14,14 @@ namespace Game.Tests
     /// </summary>
     public abstract class Play : IDisposable
     {
+        private readonly TextWriter console = Console.Out;
+
+        /// <summary>What the game printed, as the start program shows it.</summary>
+        protected readonly StringWriter log = new StringWriter();
+
         protected Play()
         {
+            Console.SetOut(log);
             EngineLoop.Reset();
             string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
@@ -25,6 +31,30 @@ namespace Game.Tests
         public void Dispose()
         {
             EngineLoop.Reset();
+            Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
+            Console.SetOut(console);
+        }
+
+        /// <summary>
+        /// Starts the program again on the same data folder, as a player's next launch; the game
+        /// server, being remote, keeps its accounts.
+        /// </summary>
+        protected static void Relaunch()
+        {
+            foreach (DontDestroyOnLoad kept in UnityEngine.Object.FindObjectsOfType<DontDestroyOnLoad>())
+            {
+                UnityEngine.Object.Destroy(kept.gameObject);
+            }
+            Commands.Start();
+        }
+
+        /// <summary>The value a game service answers with, once the server has replied.</summary>
+        protected static T Await<T>(RSG.Promise<T> promise)
+        {
+            T value = default(T);
+            promise.Then(result => { value = result; });
+            Commands.Wait(0.2f);
+            return value;
         }
 
         protected static void Type(params string[] lines)
@@ -46,9 +76,9 @@ namespace Game.Tests
             Type("wait 1.5", "tap acceptButton", "wait 3");
         }
 
-        protected static GameController GameController
+        protected static Game Game
         {
-            get { return UnityEngine.Object.FindObjectOfType<GameController>(); }
+            get { return UnityEngine.Object.FindObjectOfType<GameController>().game; }
         }
     }
 }
