@@ -159,6 +159,7 @@ namespace Host
             {
                 text.AppendLine("coins " + game.game.player.coins.value + ", grims " + game.game.player.grims.value);
             }
+            text.Append(LevelViews.Look());
             AudioSystem audio = Active<AudioSystem>().FirstOrDefault();
             if (audio != null)
             {

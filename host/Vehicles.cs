@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using CollisionLayer = Enums.CollisionLayer;
 
 namespace Host
 {
@@ -15,19 +17,64 @@ namespace Host
             VehicleID[] ids = Enum.GetValues(typeof(VehicleID)).Cast<VehicleID>().ToArray();
             Wiring.Set(garage, "vehiclePrefabs", ids.Select(id => GameObject.CreatePrefab(id.ToString())).ToList());
             Wiring.Set(level.vehiclesController, "vehiclesPrefabs", ids.Select(id => Vehicle(id).gameObject).ToList());
+            UnityEngine.Object.DestroyImmediate(level.aiVehiclesController.transform.Find("vehiclePrefab").gameObject);
             Wiring.Set(level.aiVehiclesController, "vehiclePrefab", Rival().gameObject);
         }
 
+        /// <summary>
+        /// The player's car: main collider on the player layer, pick-up collider on the pick-up
+        /// layer, dust behind the rear wheels and the power-up parts saved hidden.
+        /// </summary>
         private static VehicleController Vehicle(VehicleID id)
         {
             VehicleController vehicle = Wiring.Prefab<VehicleController>(id.ToString());
             vehicle.id = id;
+            Body(vehicle.gameObject, CollisionLayer.Player);
+            Collider pickUp = Wiring.Make<Collider>("pickUpCollider", vehicle.transform);
+            pickUp.isTrigger = true;
+            pickUp.gameObject.layer = (int)CollisionLayer.PickUp;
+
+            VehicleMovementBehaviour movement = vehicle.GetComponent<VehicleMovementBehaviour>();
+            foreach (Transform wheel in new[] { movement.rearLeftWheelTransform, movement.rearRightWheelTransform })
+            {
+                Wiring.Make<DustParticleController>("dust", wheel);
+            }
+            foreach (BaseMonoBehaviour part in new BaseMonoBehaviour[] { vehicle.turbo, vehicle.invincible, vehicle.shield, vehicle.bomb })
+            {
+                part.gameObject.SetActive(false);
+            }
+            vehicle.bomb.transform.Find("tribalImageMask").GetComponent<RectTransform>().sizeDelta = new Vector2(60f, 60f);
+            ParticleSystem.MainModule explosion = vehicle.bomb.transform.Find("explosionPS").GetComponent<ParticleSystem>().main;
+            explosion.duration = 1.5f;
             return vehicle;
         }
 
+        /// <summary>The rival: colliders on the enemy layer, its own audio source, gear data as the inspector holds it.</summary>
         private static AIVehicleController Rival()
         {
-            return Wiring.Prefab<AIVehicleController>("Rival");
+            AIVehicleController rival = Wiring.Prefab<AIVehicleController>("Rival");
+            Body(rival.gameObject, CollisionLayer.Enemy);
+            rival.transform.Find("mainCollider").gameObject.layer = (int)CollisionLayer.Enemy;
+            AudioSourceController audio = Wiring.Add<AudioSourceController>(rival.gameObject);
+            Wiring.Set(audio, "audioClips", new List<AudioClip> { new AudioClip { name = "OnVehicleCollision" }, new AudioClip { name = "OnVehicleDisable" } });
+            VehicleMovementBehaviour movement = rival.GetComponent<VehicleMovementBehaviour>();
+            movement.AIController = true;
+            movement.Init(movement.rb);
+            return rival;
+        }
+
+        /// <summary>A body on its layer: the root's rigidbody drives the movement, which has four wheels.</summary>
+        private static void Body(GameObject go, CollisionLayer layer)
+        {
+            go.layer = (int)layer;
+            go.AddComponent<Collider>();
+            VehicleMovementBehaviour movement = go.GetComponent<VehicleMovementBehaviour>();
+            UnityEngine.Object.DestroyImmediate(movement.rb.gameObject);
+            movement.rb = go.GetComponent<Rigidbody>();
+            movement.allWheelColliders = new List<VehicleWheelBehaviour>
+            {
+                movement.frontLeftWheelCollider, movement.frontRightWheelCollider, movement.rearLeftWheelCollider, movement.rearRightWheelCollider
+            };
         }
     }
 }

@@ -81,7 +81,7 @@ public class TotemController : BaseMonoBehaviour
 
         cols.ForEach(collider =>
         {
-            if (collider.gameObject.layer == (int)CollisionLayer.Player)
+            if (collider.gameObject.layer == (int)CollisionLayer.Enemy)
             {
                 collider.GetComponentInParent<AIVehicleBehaviour>().Disable();
             }

@@ -705,7 +705,7 @@ namespace GameStates
 
         /// <summary>
         /// Copies only inventory, coins and grims into the current player so other local player
-        /// data is kept.
+        /// data is kept; the shop, which holds the currencies it was shown with, is shown again.
         /// </summary>
         private void RefreshPlayerProfile()
         {
@@ -715,6 +715,7 @@ namespace GameStates
                     game.player.inventory = player.inventory;
                     game.player.coins = player.coins;
                     game.player.grims = player.grims;
+                    marketScreenController.Show(game.catalog, game.player);
                 })
                 .Catch(Debug.LogException);
         }
