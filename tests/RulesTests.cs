@@ -80,7 +80,7 @@ namespace GameTests
             Assert.False(progression.IsLevelAvailable(LevelID.Level03));
         }
 
-        [Fact(Skip = "Fault: Inventory.SetPowerUp folds a power-up's server instances into one Item with the first instance id, so a second use consumes an instance already gone (\"Item instance ... not found\") and the server keeps the other")]
+        [Fact]
         public void TheInventoryCountsPowerUpsAndEachUseTakesOne()
         {
             Assert.Null(Answer(LoginService.LoginWithCustomID("rules-tests")));

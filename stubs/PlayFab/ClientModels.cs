@@ -19,6 +19,7 @@ namespace PlayFab.ClientModels
         public Dictionary<string, uint> VirtualCurrencyPrices;
         public CatalogItemBundleInfo Bundle;
         public CatalogItemConsumableInfo Consumable;
+        public bool IsStackable;
     }
 
     public class CatalogItemBundleInfo

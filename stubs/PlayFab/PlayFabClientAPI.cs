@@ -203,11 +203,18 @@ namespace PlayFab
         }
 
         /// <summary>
-        /// Adds an instance of the item, newest first, then what its bundle holds: items, currencies and one
+        /// Adds an instance of the item, newest first (a stackable item adds its uses to the one held), then what its bundle holds: items, currencies and one
         /// item drawn by weight from each result table.
         /// </summary>
         private static void Grant(CatalogItem item, List<ItemInstance> granted)
         {
+            ItemInstance stack = item.IsStackable ? account.inventory.FirstOrDefault(i => i.ItemId == item.ItemId) : null;
+            if (stack != null)
+            {
+                stack.RemainingUses += (int)item.Consumable.UsageCount;
+                granted.Add(stack);
+                return;
+            }
             ItemInstance instance = new ItemInstance
             {
                 ItemId = item.ItemId,
