@@ -9,8 +9,9 @@ namespace Host
     /// <summary>
     /// Stands in for the physics engine's contacts: `touch NAME` makes the player's vehicle and the
     /// world object NAME meet, each side getting the callbacks it expects. The vehicle drives onto
-    /// a still object; a rival drives into the vehicle and their meeting is a collision. A still
-    /// object meets the vehicle's pick-up collider when it is a collectable, else its main collider.
+    /// a still object, the rivals chasing it keeping their places behind it; a rival drives into
+    /// the vehicle and their meeting is a collision. A still object meets the vehicle's pick-up
+    /// collider when it is a collectable, else its main collider.
     /// </summary>
     public static class Contacts
     {
@@ -44,7 +45,13 @@ namespace Host
                 }
                 return;
             }
-            vehicle.transform.position = other.transform.position;
+            // A dead zone lies under the whole world: the car falls into it where it is.
+            Vector3 shift = other.CompareTag(TagType.DeadZone.ToString()) ? Vector3.zero : other.transform.position - vehicle.transform.position;
+            vehicle.transform.position += shift;
+            foreach (AIVehicleBehaviour chaser in Commands.Active<AIVehicleBehaviour>())
+            {
+                chaser.transform.position += shift;
+            }
             Collider own = other.gameObject.layer == 8 ? vehicle.transform.Find("pickUpCollider").GetComponent<Collider>() : main;
             Send(other.gameObject, "OnTriggerEnter", own);
             vehicle.gameObject.SendMessage("OnTriggerEnter", other);

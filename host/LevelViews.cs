@@ -8,8 +8,9 @@ namespace Host
 {
     /// <summary>
     /// Scene data of the level's screens and panels: the tutorial panels with their continue
-    /// buttons, the life panels, the direction arrows, and the parents the code shows and hides
-    /// around timers, amounts and the chest's prize.
+    /// buttons, the life panels, the direction arrows, the input and power-up panels saved hidden,
+    /// and the parents the code shows and hides around timers, amounts and the chest's prize. Hold
+    /// buttons carry a Button graphic, so `look` lists them.
     /// </summary>
     public static class LevelViews
     {
@@ -61,9 +62,10 @@ namespace Host
             }
             DirectionalArrowsController arrows = LevelController.Instance.directionalArrowsController;
             List<Image> hearts = lives.GetComponentsInChildren<Image>().Where(image => image.name == "fill").ToList();
+            List<string> targets = arrows.arrows.Select((a, i) => a.activeInHierarchy && i < arrows.targets.Count ? arrows.targets[i].name : null).Where(n => n != null).ToList();
             return "lives " + hearts.Count(heart => heart.fillAmount == 1f) + "/" + hearts.Count
-                + ", arrows to " + string.Join(" ", arrows.arrows.Select((a, i) => a.activeInHierarchy && i < arrows.targets.Count ? arrows.targets[i].name : null).Where(n => n != null))
-                + ", rivals " + Commands.Active<AIVehicleBehaviour>().Count() + Environment.NewLine;
+                + (targets.Any() ? ", arrows to " + string.Join(" ", targets) : ", no arrows")
+                + ", rivals " + Commands.Active<AIVehicleBehaviour>().Count(rival => rival.transform.Find("mainCollider").GetComponent<Collider>().enabled) + Environment.NewLine;
         }
 
         /// <summary>Three panels: steering (hold left and right to go on), the totems, the pick-ups and power-ups.</summary>

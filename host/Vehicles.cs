@@ -30,6 +30,7 @@ namespace Host
             VehicleController vehicle = Wiring.Prefab<VehicleController>(id.ToString());
             vehicle.id = id;
             Body(vehicle.gameObject, CollisionLayer.Player);
+            vehicle.gameObject.AddComponent<Collider>();
             Collider pickUp = Wiring.Make<Collider>("pickUpCollider", vehicle.transform);
             pickUp.isTrigger = true;
             pickUp.gameObject.layer = (int)CollisionLayer.PickUp;
@@ -49,7 +50,7 @@ namespace Host
             return vehicle;
         }
 
-        /// <summary>The rival: colliders on the enemy layer, its own audio source, gear data as the inspector holds it.</summary>
+        /// <summary>The rival: on the enemy layer with its main collider, its own audio source, gear data as the inspector holds it.</summary>
         private static AIVehicleController Rival()
         {
             AIVehicleController rival = Wiring.Prefab<AIVehicleController>("Rival");
@@ -67,7 +68,6 @@ namespace Host
         private static void Body(GameObject go, CollisionLayer layer)
         {
             go.layer = (int)layer;
-            go.AddComponent<Collider>();
             VehicleMovementBehaviour movement = go.GetComponent<VehicleMovementBehaviour>();
             UnityEngine.Object.DestroyImmediate(movement.rb.gameObject);
             movement.rb = go.GetComponent<Rigidbody>();

@@ -18,7 +18,8 @@ namespace Host
             Wiring.Set(worldController, "stageControllers", Enumerable.Range(0, Config.TotalWorldStageAmount)
                 .Select(i => Stage(worldController.transform, i)).ToList());
 
-            GameObject deadZone = Trigger("DeadZone", null, new Vector3(0f, -50f, 0f), CollisionLayer.DeadZone);
+            GameObject deadZone = new GameObject("DeadZone");
+            Place(deadZone, new Vector3(0f, -50f, 0f), CollisionLayer.DeadZone);
             deadZone.tag = TagType.DeadZone.ToString();
         }
 
@@ -86,14 +87,6 @@ namespace Host
             Place(finish, Vector3.zero, (CollisionLayer)13);
             Duration(levelBase, "levelCompletePSPrefab", 2f);
             return levelBase;
-        }
-
-        private static GameObject Trigger(string name, Transform parent, Vector3 at, CollisionLayer layer)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            Place(go, at, layer);
-            return go;
         }
 
         /// <summary>Puts a trigger collider on the object, on the given layer, at the local position.</summary>

@@ -108,6 +108,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             PlayerPrefs.values = null;
+            foreach (Object asset in Resources.loaded.Values) asset.destroyed = true;
             Resources.loaded.Clear();
             QualitySettings.level = QualitySettings.start;
             Safe(Resetting);
