@@ -38,7 +38,12 @@ namespace Host
             VehicleMovementBehaviour movement = vehicle.GetComponent<VehicleMovementBehaviour>();
             foreach (Transform wheel in new[] { movement.rearLeftWheelTransform, movement.rearRightWheelTransform })
             {
-                Wiring.Make<DustParticleController>("dust", wheel);
+                // A puff of dust switches itself off when played out, so the pool reuses it.
+                ParticleSystem puff = Wiring.Prefab<ParticleSystem>("dustPSPrefab");
+                ParticleSystem.MainModule main = puff.main;
+                main.duration = 0.5f;
+                main.stopAction = ParticleSystemStopAction.Disable;
+                Wiring.Set(Wiring.Make<DustParticleController>("dust", wheel), "dustPSPrefab", puff.gameObject);
             }
             foreach (BaseMonoBehaviour part in new BaseMonoBehaviour[] { vehicle.turbo, vehicle.invincible, vehicle.shield, vehicle.bomb })
             {

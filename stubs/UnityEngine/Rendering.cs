@@ -13,6 +13,8 @@ namespace UnityEngine
     }
 
     /// <summary>Plays on simulated time and stops playing when its duration has passed.</summary>
+    public enum ParticleSystemStopAction { None, Disable }
+
     public class ParticleSystem : Component
     {
         public struct MainModule
@@ -22,9 +24,12 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
 
             public float duration { get { return system.duration; } set { system.duration = value; } }
+
+            public ParticleSystemStopAction stopAction { get { return system.stopAction; } set { system.stopAction = value; } }
         }
 
         private float duration = 5f;
+        private ParticleSystemStopAction stopAction;
         private bool playing;
         private float startTime;
 
@@ -35,10 +40,20 @@ namespace UnityEngine
         /// <summary>Seconds played so far.</summary>
         public float time { get { return playing ? Mathf.Min(Time.time - startTime, duration) : 0f; } }
 
+        /// <summary>With the Disable stop action, the object is switched off once the system has played out.</summary>
         public void Play()
         {
             playing = true;
             startTime = Time.time;
+            if (stopAction != ParticleSystemStopAction.Disable) return;
+            Action check = null;
+            check = () =>
+            {
+                if (this && Time.time - startTime < duration) return;
+                EngineLoop.Frame -= check;
+                if (this && playing) gameObject.SetActive(false);
+            };
+            EngineLoop.Frame += check;
         }
 
         public void Stop() { playing = false; }
