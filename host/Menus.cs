@@ -65,10 +65,9 @@ namespace Host
             }
         }
 
-        /// <summary>Its own opening animation, an image per premium prize; the won prize's texts and buttons sit in its prize panel, saved hidden.</summary>
+        /// <summary>An image per premium prize; the won prize's texts and buttons sit in its prize panel, saved hidden.</summary>
         private static void PremiumLootBox(PremiumLootBoxPanelController box)
         {
-            Wiring.Set(box, "onAnimationTriggerBehaviour", Wiring.Make<OnAnimationTriggerBehaviour>("onAnimationTriggerBehaviour", box.transform));
             PremiumLootBoxPrizesPanelController prizes = box.GetComponentInChildren<PremiumLootBoxPrizesPanelController>(true);
             Wiring.Set(prizes, "prizesImages", Enumerable.Range(1, 4).Select(i => Wiring.Make<Image>("prize" + i, prizes.transform)).ToList());
 
