@@ -61,6 +61,21 @@ namespace Host
             Toggles(settings, "sfxsToggleGroupController", Enum.GetNames(typeof(AudioMode)));
             Toggles(settings, "qualityToggleGroupController", QualitySettings.names);
 
+            // Pop-ups scale in, the more-games panel slides in, the level map's background follows its scroll.
+            foreach (BaseMonoBehaviour popUp in new BaseMonoBehaviour[] { view.popUpController, view.rateUsPanelController, view.crossPromoPanelController })
+            {
+                popUp.gameObject.AddComponent<ScalePanelBehaviour>();
+            }
+            view.moreGamesPanelController.gameObject.AddComponent<PositionPanelBehaviour>();
+            Transform map = view.levelSelectionScreenController.transform;
+            ScrollRectParallaxController parallax = Wiring.Make<ScrollRectParallaxController>("parallax", map);
+            Wiring.Set(parallax, "scrollRect", map.Find("scrollRect").GetComponent<ScrollRect>());
+            ScrollRectParallaxImageData background = Wiring.Make<ScrollRectParallaxImageData>("background", parallax.transform);
+            background.scrollRectAxis = Axis.Vertical;
+            background.finalScrollRectValue = 2000;
+            background.finalPosition = new Vector2(0f, -400f);
+            Wiring.Set(parallax, "imagesData", new System.Collections.Generic.List<ScrollRectParallaxImageData> { background });
+
             // Every screen and panel is saved hidden; the states show them.
             foreach (BaseMonoBehaviour panel in typeof(ViewController).GetFields()
                 .Select(f => f.GetValue(view)).OfType<BaseMonoBehaviour>())
