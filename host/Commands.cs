@@ -147,12 +147,11 @@ namespace Host
         public static string Look()
         {
             StringBuilder text = new StringBuilder();
-            List<Component> ui = Active<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Cast<Component>().Concat(Active<Button>()).ToList();
+            List<Component> ui = Active<Text>().Where(t => !string.IsNullOrEmpty(t.text)).Cast<Component>().Concat(Active<Button>())
+                .Concat(Active<Image>().Where(i => i.sprite != null)).Concat(Active<RawImage>().Where(i => i.texture != null)).ToList();
             foreach (IGrouping<Transform, Component> panel in ui.GroupBy(Owner).Where(g => g.Key != null))
             {
-                text.AppendLine(panel.Key.name + ": " + string.Join(" ", panel.Select(c => c is Text
-                    ? "\"" + ((Text)c).text + "\""
-                    : "[" + c.name + (((Button)c).interactable ? "" : " (off)") + (Selected(c) ? " *" : "") + "]")));
+                text.AppendLine(panel.Key.name + ": " + string.Join(" ", panel.Select(Show)));
             }
             GameController game = Active<GameController>().FirstOrDefault();
             if (game != null && game.game.player != null)
@@ -171,6 +170,20 @@ namespace Host
             text.AppendLine("states: " + string.Join(", ", Active<StateMachine>().Where(m => m.CurrentState != null)
                 .Select(m => m.name + " " + m.CurrentState.GetType().Name)));
             return text.ToString();
+        }
+
+        /// <summary>A text in quotes, a button in brackets, a picture by its name in angle brackets.</summary>
+        private static string Show(Component c)
+        {
+            if (c is Text)
+            {
+                return "\"" + ((Text)c).text + "\"";
+            }
+            if (c is Button)
+            {
+                return "[" + c.name + (((Button)c).interactable ? "" : " (off)") + (Selected(c) ? " *" : "") + "]";
+            }
+            return "<" + (c is Image ? ((Image)c).sprite.name : ((RawImage)c).texture.name) + ">";
         }
 
         /// <summary>A toggle shows its on panel when it is the chosen one.</summary>

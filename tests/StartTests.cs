@@ -12,7 +12,11 @@ namespace GameTests
         public void PrivacyNoticeShowsAfterASecondAndIsAskedOnlyOnce()
         {
             Type("wait 0.5");
-            Assert.DoesNotContain("privacyPanel", Look());
+            string loader = Look();
+            Assert.Contains("loaderController: <Loader", loader);
+            Assert.DoesNotContain("privacyPanel", loader);
+            Type("wait 0.1");
+            Assert.NotEqual(loader, Look());
             Type("wait 1", "tap linkButton");
             Assert.Contains("privacyPanel: [linkButton] [acceptButton]", Look());
             Assert.Contains("OpenURL: http://privacy.example/privacy.html", log.ToString());

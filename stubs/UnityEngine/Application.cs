@@ -82,7 +82,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public string text { get { return ""; } }
         public byte[] bytes { get { return new byte[0]; } }
-        public Texture2D texture { get { return new Texture2D(8, 8, TextureFormat.RGBA32, false); } }
+        /// <summary>A blank image named after the address's last part.</summary>
+        public Texture2D texture { get { return new Texture2D(8, 8, TextureFormat.RGBA32, false) { name = url.Substring(url.LastIndexOf('/') + 1) }; } }
         internal override bool keepWaiting { get { return !isDone; } }
     }
 }
