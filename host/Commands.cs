@@ -125,7 +125,9 @@ namespace Host
         public static T Find<T>(string path, Func<T, bool> usable) where T : Component
         {
             string[] parts = path.Split('/');
+            // A panel lies over its screen, so where names repeat the one in a panel is the one reached.
             return Active<T>().Where(c => c.name == parts[parts.Length - 1] && usable(c))
+                .OrderByDescending(c => Ancestors(c.transform).Any(a => a.name.IndexOf("Panel", StringComparison.Ordinal) >= 0))
                 .FirstOrDefault(c => parts.Length == 1 || Ancestors(c.transform).Any(a => a.name == parts[0]));
         }
 
@@ -183,7 +185,8 @@ namespace Host
             {
                 return "[" + c.name + (((Button)c).interactable ? "" : " (off)") + (Selected(c) ? " *" : "") + "]";
             }
-            return "<" + (c is Image ? ((Image)c).sprite.name : ((RawImage)c).texture.name) + ">";
+            string name = c is Image ? ((Image)c).sprite.name : ((RawImage)c).texture.name;
+            return "<" + (string.IsNullOrEmpty(name) ? "image" : name) + ">";
         }
 
         /// <summary>A toggle shows its on panel when it is the chosen one.</summary>

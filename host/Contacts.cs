@@ -27,6 +27,13 @@ namespace Host
             List<Collider> colliders = Touchable().ToList();
             Collider other = colliders.FirstOrDefault(c => Named(c) == parts[parts.Length - 1]
                 && (parts.Length == 1 || Above(c.transform).Any(a => a.name == parts[0])));
+            // Between a rival's knock-out and the next one's arrival, the next rival to come is the one that hits.
+            for (float waited = 0f; other == null && name == "Rival" && waited < 3f; waited += Commands.FrameTime)
+            {
+                Commands.Wait(Commands.FrameTime);
+                colliders = Touchable().ToList();
+                other = colliders.FirstOrDefault(c => Named(c) == name);
+            }
             if (other == null)
             {
                 Console.WriteLine("No world object " + name + "; within reach: " + string.Join(", ", colliders.Select(Named).Distinct()));

@@ -65,7 +65,8 @@ namespace Host
             List<string> targets = arrows.arrows.Select((a, i) => a.activeInHierarchy && i < arrows.targets.Count ? arrows.targets[i].name : null).Where(n => n != null).ToList();
             return "lives " + hearts.Count(heart => heart.fillAmount == 1f) + "/" + hearts.Count
                 + (targets.Any() ? ", arrows to " + string.Join(" ", targets) : ", no arrows")
-                + ", rivals " + Commands.Active<AIVehicleBehaviour>().Count(rival => rival.transform.Find("mainCollider").GetComponent<Collider>().enabled) + Environment.NewLine;
+                + ", rivals " + Commands.Active<AIVehicleBehaviour>().Count(rival => rival.transform.Find("mainCollider").GetComponent<Collider>().enabled)
+                + ", steer " + InputSystem.Instance.inputData.steer.ToString("0.##") + ", brake " + InputSystem.Instance.inputData.brake.ToString("0.##") + Environment.NewLine;
         }
 
         /// <summary>Three panels: steering (hold left and right to go on), the totems, the pick-ups and power-ups.</summary>

@@ -37,14 +37,12 @@ public class CrossPromoPanelController : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Shown at most once a session, never in the first session nor after a purchase in this
-    /// session. An image not cached yet is downloaded and cached; offline the title shows
-    /// without it.
+    /// Shown at most once a session, and not after a purchase in this session. An image not
+    /// cached yet is downloaded and cached; offline the title shows without it.
     /// </summary>
     public void Show(AnalyticsData analyticsData, Session session)
     {
         if (crossPromoPanelData.titles.Count == 0
-            || analyticsData.IsFirstSession
             || session.hasMadePurchase
             || shownAtTotalSessions == analyticsData.totalSessions)
         {

@@ -70,10 +70,10 @@ namespace GameTests
             return Commands.Look();
         }
 
-        /// <summary>A first run: accept the privacy notice and wait for the title screen.</summary>
+        /// <summary>A first run: accept the privacy notice, wait for the title screen and close the cross-promotion panel on it.</summary>
         protected static void ToTitle()
         {
-            Type("wait 1.5", "tap acceptButton", "wait 3");
+            Type("wait 1.5", "tap acceptButton", "wait 3", "tap crossPromoPanelController/closeButton");
         }
 
         protected static Game Game

@@ -89,19 +89,17 @@ namespace GameTests
         }
 
         [Fact]
-        public void CrossPromotionFromTheSecondSessionAndRateUsWhenDue()
+        public void CrossPromotionOnArrivalUnlessRateUsIsDue()
         {
-            ToTitle();
-            Assert.DoesNotContain("crossPromoPanelController", Look());
+            Type("wait 1.5", "tap acceptButton", "wait 3");
+            Assert.Contains("crossPromoPanelController: \"Tiny Tanks\" [playButton] [closeButton]", Look());
             Assert.DoesNotContain("rateUsPanelController", Look());
 
             Relaunch();
             Type("wait 3");
-            Assert.Contains("crossPromoPanelController", Look());
-
             Relaunch();
             Type("wait 3");
-            Assert.Contains("rateUsPanelController", Look());
+            Assert.Contains("rateUsPanelController: [rateButton] [mailButton] [laterButton]", Look());
             Assert.DoesNotContain("crossPromoPanelController", Look());
         }
 
