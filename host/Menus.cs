@@ -40,14 +40,13 @@ namespace Host
                 {
                     level.transform.Find(status + "Panel").gameObject.AddComponent<Text>().text = ((int)id + 1) + " " + status;
                 }
-                Clicks(level.GetComponent<Button>());
                 return level;
             }).ToList());
 
             Transform selected = map.transform.Find("levelSelectedPanelController");
             selected.SetParent(scroll.content, false);
             ((RectTransform)selected).sizeDelta = new Vector2(500f, 300f);
-            Wiring.Set(map, "levelSelectedExitButtons", new[] { Clicks(Wiring.Make<Button>("closeButton", selected)) }.ToList());
+            Wiring.Set(map, "levelSelectedExitButtons", new[] { Wiring.Make<Button>("closeButton", selected) }.ToList());
         }
 
         /// <summary>Each tab lays out its item tiles.</summary>
@@ -56,12 +55,8 @@ namespace Host
             MarketPanelsController panels = market.GetComponentInChildren<MarketPanelsController>(true);
             foreach (MarketPanelController panel in panels.GetComponentsInChildren<MarketPanelController>(true))
             {
-                Wiring.Set(panel, "itemPanelControllers", Enumerable.Range(1, MarketTiles).Select(i =>
-                {
-                    MarketItemPanelController tile = Wiring.Make<MarketItemPanelController>("item" + i, panel.transform);
-                    Clicks(tile.GetComponentInChildren<Button>(true));
-                    return tile;
-                }).ToList());
+                Wiring.Set(panel, "itemPanelControllers", Enumerable.Range(1, MarketTiles)
+                    .Select(i => Wiring.Make<MarketItemPanelController>("item" + i, panel.transform)).ToList());
             }
         }
 
@@ -78,14 +73,6 @@ namespace Host
                 won.transform.Find(name).SetParent(prizePanel, false);
             }
             won.gameObject.SetActive(false);
-        }
-
-        /// <summary>The click sound and bounce that the scene puts on every button.</summary>
-        private static Button Clicks(Button button)
-        {
-            Wiring.Add<AudioOnClickButtonBehaviour>(button.gameObject);
-            button.gameObject.AddComponent<BounceOnClickBehaviour>();
-            return button;
         }
     }
 }

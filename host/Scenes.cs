@@ -76,6 +76,10 @@ namespace Host
             background.finalPosition = new Vector2(0f, -400f);
             Wiring.Set(parallax, "imagesData", new System.Collections.Generic.List<ScrollRectParallaxImageData> { background });
 
+            Vehicles.Fill(game.garageController, game.levelController);
+            Menus.Fill(game);
+            LevelViews.Fill(game);
+
             // Every screen and panel is saved hidden; the states show them.
             foreach (BaseMonoBehaviour panel in typeof(ViewController).GetFields()
                 .Select(f => f.GetValue(view)).OfType<BaseMonoBehaviour>())
@@ -88,10 +92,6 @@ namespace Host
                 Wiring.Add<AudioOnClickButtonBehaviour>(button.gameObject);
                 button.gameObject.AddComponent<BounceOnClickBehaviour>();
             }
-
-            Vehicles.Fill(game.garageController, game.levelController);
-            Menus.Fill(game);
-            LevelViews.Fill(game);
         }
 
         /// <summary>A toggle per choice, in the order of the values they stand for.</summary>
