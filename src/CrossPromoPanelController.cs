@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,16 +5,13 @@ using UnityEngine.UI;
 /// Offers one of the publisher's titles when the title screen opens; the title changes from one
 /// session to the next.
 /// </summary>
-public class CrossPromoPanelController : BaseMonoBehaviour
+public class CrossPromoPanelController : PromoTitlePanelController
 {
     [Header("CrossPromoPanelController")]
-    [SerializeField] private Text titleText;
-    [SerializeField] private RawImage titleImage;
     [SerializeField] private Button playButton;
     [SerializeField] private Button closeButton;
 
     private CrossPromoPanelData crossPromoPanelData = new CrossPromoPanelData();
-    private TitleData title;
     private int shownAtTotalSessions = -1;
 
     public override void Init()
@@ -37,8 +33,7 @@ public class CrossPromoPanelController : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Shown at most once a session, and not after a purchase in this session. An image not
-    /// cached yet is downloaded and cached; offline the title shows without it.
+    /// Shown at most once a session, and not after a purchase in this session.
     /// </summary>
     public void Show(AnalyticsData analyticsData, Session session)
     {
@@ -53,29 +48,6 @@ public class CrossPromoPanelController : BaseMonoBehaviour
 
         base.Show();
 
-        title = crossPromoPanelData.titles[analyticsData.totalSessions % crossPromoPanelData.titles.Count];
-
-        titleText.text = title.displayName;
-        titleImage.texture = ResourcesSystem.Instance.GetPromoTitleTextureByID(title.id);
-
-        if (titleImage.texture == null)
-        {
-            StartCoroutine(DownloadImageRoutine(title));
-        }
-    }
-
-    private IEnumerator DownloadImageRoutine(TitleData title)
-    {
-        WWW www = new WWW(title.imageURL);
-
-        yield return www;
-
-        if (www.error == null)
-        {
-            Texture texture = www.texture;
-
-            ResourcesSystem.Instance.SetPromoTitleTexture(title.id, texture);
-            titleImage.texture = texture;
-        }
+        ShowTitle(crossPromoPanelData.titles[analyticsData.totalSessions % crossPromoPanelData.titles.Count]);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,12 +6,10 @@ using UnityEngine.UI;
 /// Promotes the publisher's other titles one at a time: each Show moves on to the next title, and
 /// a click opens its store link.
 /// </summary>
-public class MoreGamesPanelController : BaseMonoBehaviour
+public class MoreGamesPanelController : PromoTitlePanelController
 {
     [Header("MoreGamesPanelController")]
     [SerializeField] private Button titleButton;
-    [SerializeField] private RawImage titleImage;
-    [SerializeField] private Text titleText;
 
     private List<TitleData> titles = new List<TitleData>();
     private int currentIndex = -1;
@@ -21,7 +18,7 @@ public class MoreGamesPanelController : BaseMonoBehaviour
     {
         base.Init();
 
-        titleButton.onClick.AddListener(() => { Application.OpenURL(titles[currentIndex].linkURL); });
+        titleButton.onClick.AddListener(() => { Application.OpenURL(title.linkURL); });
     }
 
     public void Init(List<TitleData> titles)
@@ -30,8 +27,7 @@ public class MoreGamesPanelController : BaseMonoBehaviour
     }
 
     /// <summary>
-    /// Without titles the panel stays hidden. An image not cached yet is downloaded and cached;
-    /// until then, or when offline, the title shows without it.
+    /// Without titles the panel stays hidden.
     /// </summary>
     public override void Show()
     {
@@ -44,34 +40,6 @@ public class MoreGamesPanelController : BaseMonoBehaviour
 
         currentIndex = (currentIndex + 1) % titles.Count;
 
-        TitleData title = titles[currentIndex];
-
-        titleText.text = title.displayName;
-        titleImage.texture = ResourcesSystem.Instance.GetPromoTitleTextureByID(title.id);
-
-        if (titleImage.texture == null)
-        {
-            StartCoroutine(DownloadImageRoutine(title));
-        }
-    }
-
-    private IEnumerator DownloadImageRoutine(TitleData title)
-    {
-        WWW www = new WWW(title.imageURL);
-
-        yield return www;
-
-        if (www.error == null)
-        {
-            Texture texture = www.texture;
-
-            ResourcesSystem.Instance.SetPromoTitleTexture(title.id, texture);
-
-            // The panel may have moved on to another title meanwhile.
-            if (titles[currentIndex] == title)
-            {
-                titleImage.texture = texture;
-            }
-        }
+        ShowTitle(titles[currentIndex]);
     }
 }
