@@ -1,5 +1,7 @@
-// Stand-in for the PlayFab client SDK (PlayFab): a game server kept in memory for the run, seeded from the
-// embedded Catalog, DropTables and TitleData files; every call answers on the next frame, as over a network.
+// Stand-in for the PlayFab client SDK (PlayFab): a game server seeded from the embedded Catalog, DropTables and
+// TitleData files; its accounts (inventory, balances, user data) and instance counter are kept in PlayFab.json in
+// the persistent data folder, read on a run's first call and written after each call that changes them, so a
+// second start finds the same player. Every call answers on the next frame, as over a network.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +23,8 @@ namespace PlayFab
         }
 
         private class DropEntry { public string ItemId; public int Weight; }
+
+        private class Saved { public Dictionary<string, Account> accounts; public int lastInstanceId; }
 
         private class ServerException : Exception { public ServerException(string message) : base(message) { } }
 
@@ -46,6 +50,7 @@ namespace PlayFab
                 {
                     if (!request.CreateAccount || string.IsNullOrEmpty(request.CustomId)) throw new ServerException("User not found");
                     found = accounts[request.CustomId] = new Account();
+                    Save();
                 }
                 account = found;
                 return new LoginResult();
@@ -97,6 +102,7 @@ namespace PlayFab
                 account.currencies[request.VirtualCurrency] -= (int)price;
                 List<ItemInstance> granted = new List<ItemInstance>();
                 Grant(item, granted);
+                Save();
                 return new PurchaseItemResult { Items = Copy(granted) };
             });
         }
@@ -111,6 +117,7 @@ namespace PlayFab
                 if (request.ConsumeCount < 1 || request.ConsumeCount > instance.RemainingUses) throw new ServerException("Cannot consume " + request.ConsumeCount + " of " + instance.RemainingUses + " remaining uses");
                 instance.RemainingUses -= request.ConsumeCount;
                 if (instance.RemainingUses == 0) account.inventory.Remove(instance);
+                Save();
                 return new ConsumeItemResult { ItemInstanceId = instance.ItemInstanceId, RemainingUses = instance.RemainingUses.Value };
             });
         }
@@ -132,6 +139,7 @@ namespace PlayFab
                     if (pair.Value == null) account.data.Remove(pair.Key);
                     else account.data[pair.Key] = pair.Value;
                 }
+                Save();
                 return new UpdateUserDataResult();
             });
         }
@@ -143,6 +151,7 @@ namespace PlayFab
                 if (request.VirtualCurrency == null || !account.currencies.ContainsKey(request.VirtualCurrency)) throw new ServerException("Unknown virtual currency " + request.VirtualCurrency);
                 if (request.Amount < 0) throw new ServerException("The amount to add must not be negative");
                 account.currencies[request.VirtualCurrency] += request.Amount;
+                Save();
                 return new ModifyUserVirtualCurrencyResult { VirtualCurrency = request.VirtualCurrency, Balance = account.currencies[request.VirtualCurrency] };
             });
         }
@@ -180,11 +189,20 @@ namespace PlayFab
 
         private static void Load()
         {
-            accounts = new Dictionary<string, Account>();
+            Saved saved = File.Exists(SavePath) ? JsonConvert.DeserializeObject<Saved>(File.ReadAllText(SavePath)) : new Saved { accounts = new Dictionary<string, Account>() };
+            accounts = saved.accounts;
+            lastInstanceId = saved.lastInstanceId;
             catalog = Seed<List<CatalogItem>>("Catalog");
             dropTables = Seed<Dictionary<string, List<DropEntry>>>("DropTables");
             titleData = Seed<Dictionary<string, JToken>>("TitleData").ToDictionary(pair => pair.Key,
                 pair => pair.Value.Type == JTokenType.String ? (string)pair.Value : pair.Value.ToString(Formatting.None));
+        }
+
+        private static string SavePath { get { return Path.Combine(Application.persistentDataPath, "PlayFab.json"); } }
+
+        private static void Save()
+        {
+            File.WriteAllText(SavePath, JsonConvert.SerializeObject(new Saved { accounts = accounts, lastInstanceId = lastInstanceId }));
         }
 
         private static T Seed<T>(string name)

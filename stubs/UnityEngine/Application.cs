@@ -54,14 +54,19 @@ namespace UnityEngine
         public static int height { get { return 1920; } }
     }
 
+    /// <summary>The level is kept in PlayerPrefs, so a next start keeps it, as the player does.</summary>
     public static class QualitySettings
     {
-        internal const int start = 2;
-        internal static int level = start;
+        private const string key = "UnityGraphicsQuality";
 
         public static string[] names { get { return new[] { "Low", "Medium", "High" }; } }
-        public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Math.Clamp(index, 0, names.Length - 1); }
+        public static int GetQualityLevel() { return int.Parse(PlayerPrefs.GetString(key, "2")); }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
+        {
+            PlayerPrefs.SetString(key, Math.Clamp(index, 0, names.Length - 1).ToString());
+            PlayerPrefs.Save();
+        }
     }
 
     /// <summary>A web request that answers on the next frame: done, no error and empty content — or, with env var GAME_OFFLINE=1, the error of an offline device.</summary>

@@ -110,7 +110,6 @@ namespace UnityEngine
             PlayerPrefs.values = null;
             foreach (Object asset in Resources.loaded.Values) asset.destroyed = true;
             Resources.loaded.Clear();
-            QualitySettings.level = QualitySettings.start;
             Safe(Resetting);
         }
     }
