@@ -88,6 +88,7 @@ public class PremiumLootBoxPanelController : BaseMonoBehaviour
             PremiumLootBoxSystem.Apply(player, catalog).Then(item =>
             {
                 premiumLootBoxPrizePanelController.SetPrize(catalog.GetPrizeByID(item.id));
+                PremiumPrizeConsumptionSystem.Apply(item, player, catalog).Catch(Debug.LogException);
             }).Catch(Debug.LogException);
         }).Catch(Debug.LogException);
     }

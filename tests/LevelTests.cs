@@ -120,8 +120,15 @@ namespace GameTests
             Assert.Contains("coins 100, grims 3", Look());
             Assert.Equal(server.coins.value + 50, Server().coins.value);
             Type("tap chestButtonBehaviour", "wait 1.6");
-            Assert.Contains("prizePanel: \"" + Game.catalog.GetPrizeByID(chest.id).displayName + "\" [returnButton] [okButton]", Look());
+            CatalogPrize opened = Game.catalog.GetPrizeByID(chest.id);
+            Assert.Contains("prizePanel: \"" + opened.displayName + "\" [returnButton] [okButton]", Look());
             Assert.Contains("[returnButton] [replayButton] [continueButton] [premiumLootBoxButton]", Look());
+            // The prize reaches the player as it reached the server, and is used up.
+            server = Server();
+            Assert.Contains("coins " + server.coins.value + ", grims " + server.grims.value, Look());
+            Assert.Equal(100 + 3 + (opened.currency == null ? 0 : opened.currency.value), server.coins.value + server.grims.value);
+            Assert.True(opened.currency != null || Game.player.inventory.HasPowerUp(opened.itemsIds[0]), opened.id);
+            Assert.Empty(server.inventory.prizes);
 
             Type("tap okButton", "tap continueButton");
             Assert.Matches("levelLoadScreenController: \"\\w+\" \"[^\"]+\" \\[skipButton\\]", Look());

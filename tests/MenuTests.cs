@@ -98,18 +98,32 @@ namespace GameTests
 
             // A balance the game has not read yet, to see that closing shows the server's.
             CurrencyService.AddCurrency(CurrencyCode.CO, 100);
-            CodelessIAPStoreListener.Instance.CompletePurchaseForTest("rc_chase_loot_box_01");
-            Type("wait 1");
-            Assert.Contains("[playButton (off)]", Look());
-            Type("wait 1");
-            CatalogPrize prize = Game.catalog.GetPrizesByType(PrizeType.Premium).Single(p => Look().Contains("prizePanel: \"" + p.displayName + "\" \"" + p.description + "\""));
+            CatalogPrize prize = null;
+            // Paid boxes until a vehicle comes out, each prize credited as it is shown.
+            for (int boxes = 0; prize == null || prize.itemsIds == null; boxes++)
+            {
+                Assert.True(boxes < 40);
+                if (boxes > 0) Type("tap premiumLootBoxButton");
+                int[] balance = { Game.player.coins.value, Game.player.grims.value };
+                string[] vehicles = Game.player.inventory.vehicles.Select(v => v.id).ToArray();
+                CodelessIAPStoreListener.Instance.CompletePurchaseForTest("rc_chase_loot_box_01");
+                Type("wait 1");
+                Assert.Contains("[playButton (off)]", Look());
+                Type("wait 1");
+                prize = Game.catalog.GetPrizesByType(PrizeType.Premium).Single(p => Look().Contains("prizePanel: \"" + p.displayName + "\" \"" + p.description + "\""));
+                Currency won = prize.currency ?? new Currency(CurrencyCode.CO, 0);
+                Assert.Equal(new[] { balance[0] + (won.code == CurrencyCode.CO ? won.value : 0), balance[1] + (won.code == CurrencyCode.GR ? won.value : 0) },
+                    new[] { Game.player.coins.value, Game.player.grims.value });
+                List<string> added = Game.player.inventory.vehicles.Select(v => v.id).Where(id => !vehicles.Contains(id)).ToList();
+                Assert.Equal(vehicles.Length + added.Count, Game.player.inventory.vehicles.Count);
+                Assert.Equal(prize.itemsIds == null ? 0 : 1, added.Count);
 
-            Type("tap okButton");
-            Player server = Await(PlayerService.GetPlayer());
-            Assert.True(server.coins.value > 100 || server.grims.value > 0 || server.inventory.vehicles.Count > 1, prize.id);
-            Assert.DoesNotContain("premiumLootBoxPanelController", Look());
-            Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1}\"", server.coins.value, server.grims.value), Look());
-            Assert.Equal(server.inventory.vehicles.Count, Game.player.inventory.vehicles.Count);
+                Type("tap okButton");
+                Player server = Await(PlayerService.GetPlayer());
+                Assert.DoesNotContain("premiumLootBoxPanelController", Look());
+                Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1:n0}\"", server.coins.value, server.grims.value), Look());
+                Assert.Equal(server.inventory.vehicles.Count, Game.player.inventory.vehicles.Count);
+            }
         }
 
         [Fact]

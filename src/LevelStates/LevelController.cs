@@ -374,6 +374,7 @@ namespace LevelStates
             CatalogPrize prize = catalog.GetPrizeByID(chestPrize.id);
             levelCompleteScreenController.ShowChestPanelController(prize);
             AudioSystem.Instance.PlayAudioClip("OnPrize", AudioLayer.UI, false);
+            PrizeConsumptionSystem.Apply(chestPrize, player, catalog).Catch(Debug.LogException);
         }
 
         public void OnDoublePrizeButtonClickEvent()
