@@ -42,6 +42,7 @@ namespace Host
             AudioSystem audio = Wiring.Make<AudioSystem>("AudioSystem");
             audio.gameObject.AddComponent<DontDestroyOnLoad>();
             audio.musicAudioSourceController.GetComponent<AudioSource>().loop = true;
+            Wiring.Set(audio.musicAudioSourceController, "autoRegister", false);
             audio.sfxAudioSourceControllers = Enum.GetValues(typeof(AudioLayer)).Cast<AudioLayer>().Skip(1)
                 .Select(layer => Wiring.Make<AudioSourceController>(layer.ToString(), audio.transform)).ToList();
             audio.audioClips = audioClipNames.Concat(Enum.GetNames(typeof(WorldType)))

@@ -189,7 +189,7 @@ namespace GameTests
             Assert.Contains("item4: \"No Ads\" \"2.99\"", Look());
 
             Type("tap item1/buyButton", "wait 0.5");
-            Assert.Contains("Product: 'rc_chase_coins_01', PurchaseFailureReason: PaymentDeclined", log.ToString());
+            Assert.Contains("Product: 'coins_01', PurchaseFailureReason: PaymentDeclined", log.ToString());
             Assert.DoesNotContain("popUpController", Look());
             Assert.Equal(0, Await(PlayerService.GetPlayer()).coins.value);
 

@@ -107,7 +107,11 @@ namespace GameTests
         public void SettingsMuteAndQualityAreSavedOnClose()
         {
             ToTitle();
-            Type("tap settingsButton", "tap musicToggleGroupController/Off", "tap sfxsToggleGroupController/Off", "tap Low");
+            Type("tap settingsButton", "tap sfxsToggleGroupController/Off");
+            Assert.Contains("music: Menus, sound muted", Look());
+            Type("tap sfxsToggleGroupController/On", "tap musicToggleGroupController/Off");
+            Assert.Contains("music: Menus (muted), sound on", Look());
+            Type("tap sfxsToggleGroupController/Off", "tap Low");
             Assert.Contains("music: Menus (muted), sound muted, quality Low", Look());
 
             Type("tap returnButton");
