@@ -121,7 +121,7 @@ namespace GameTests
                 Type("tap okButton");
                 Player server = Await(PlayerService.GetPlayer());
                 Assert.DoesNotContain("premiumLootBoxPanelController", Look());
-                Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1:n0}\"", server.coins.value, server.grims.value), Look());
+                Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1}\"", server.coins.value, server.grims.value), Look());
                 Assert.Equal(server.inventory.vehicles.Count, Game.player.inventory.vehicles.Count);
             }
         }
