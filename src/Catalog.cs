@@ -82,13 +82,12 @@ public class Catalog
 	}
 
 	/// <summary>
-	/// Only items whose bundledCurrency is set can be checked. Each item is tested by its code, so
-	/// a null bundledCurrency throws here.
+	/// Only items whose bundledCurrency is set can match; the others, such as no-ads, are skipped.
 	/// </summary>
 	public List<CatalogIAPItem> GetIAPItemsByCurrencyCode(CurrencyCode currencyCode)
 	{
 		return (from iapItem in iapItems
-				where iapItem.bundledCurrency.code == currencyCode
+				where iapItem.bundledCurrency != null && iapItem.bundledCurrency.code == currencyCode
 				select iapItem as CatalogIAPItem).ToList();
 	}
 

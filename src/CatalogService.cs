@@ -43,20 +43,32 @@ public static class CatalogService
     {
         Promise<CatalogItem> promise = new Promise<CatalogItem>();
 
-        PlayFabClientAPI.GetCatalogItems(new GetCatalogItemsRequest(), (result) =>
+        GetCatalogItemsRequest request = new GetCatalogItemsRequest()
+        {
+            CatalogVersion = Config.Instance.catalogVersion
+        };
+
+        PlayFabClientAPI.GetCatalogItems(request, (result) =>
         {
             PlayFab.ClientModels.CatalogItem playerFabItem = result.Catalog.FirstOrDefault((PlayFab.ClientModels.CatalogItem item) =>
             {
                 return item.ItemId == id;
             });
 
-            if (playerFabItem != null)
+            try
             {
-                promise.Resolve(CatalogItemFromPlayFabCatalogItem(playerFabItem));
+                if (playerFabItem != null)
+                {
+                    promise.Resolve(CatalogItemFromPlayFabCatalogItem(playerFabItem));
+                }
+                else
+                {
+                    promise.Reject(new Exception(CATALOG_ITEM_ERROR_MESSAGE));
+                }
             }
-            else
+            catch (Exception e)
             {
-                promise.Reject(new Exception(CATALOG_ITEM_ERROR_MESSAGE));
+                promise.Reject(e);
             }
 
         },

@@ -34,14 +34,14 @@ public class Config : SingletonScriptableObject<Config>
     public RulesData rulesData;
 
     public string AdSystemAppID {
-        get { return adSystemAndroidAppID; }
+        get { return Application.platform == RuntimePlatform.IPhonePlayer ? adSystemIOSAppID : adSystemAndroidAppID; }
     }
 
     public string AdSystemInterstitialID {
-        get { return adSystemAndroidInsterstitialID; }
+        get { return Application.platform == RuntimePlatform.IPhonePlayer ? adSystemIOSInsterstitialID : adSystemAndroidInsterstitialID; }
     }
 
     public string AdSystemRewardedID {
-        get { return adSystemAndroidRewardedID; }
+        get { return Application.platform == RuntimePlatform.IPhonePlayer ? adSystemIOSRewardedID : adSystemAndroidRewardedID; }
     }
 }

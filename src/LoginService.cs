@@ -18,7 +18,7 @@ public static class LoginService
         LoginWithCustomIDRequest request = new LoginWithCustomIDRequest()
         {
             CreateAccount = true,
-            CustomId = SystemInfo.deviceUniqueIdentifier
+            CustomId = string.IsNullOrEmpty(customID) ? SystemInfo.deviceUniqueIdentifier : customID
         };
 
         try

@@ -128,6 +128,7 @@ namespace GameTests
             Assert.Equal(PrizeType.Vehicle, found.prizeType);
             Assert.Equal(ItemClass.Vehicle, catalog.GetCatalogItemByID(VehicleID.Roadkill69.ToString()).itemClass);
             Assert.Equal(ItemClass.IAPItem, catalog.GetCatalogItemByID(LootBoxID.rc_chase_loot_box_01.ToString()).itemClass);
+            Assert.Equal(new[] { "coins_01", "coins_02", "coins_03" }, catalog.GetIAPItemsByCurrencyCode(CurrencyCode.CO).Select(i => i.id));
             Assert.Null(catalog.GetCatalogItemByID("Nothing"));
             Assert.Null(catalog.GetPrizeByID("Nothing"));
             Assert.Null(catalog.GetVehicleByID("Nothing"));

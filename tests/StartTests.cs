@@ -53,6 +53,22 @@ namespace GameTests
         }
 
         [Fact]
+        public void APlayerWhoRemovedAdsIsShownNoneOnTheNextStart()
+        {
+            ToTitle();
+            Type("tap marketButton");
+            UnityEngine.Purchasing.CodelessIAPStoreListener.Instance.CompletePurchaseForTest("no_ads");
+            Type("wait 0.5");
+            Assert.True(Await(PlayerService.GetPlayer()).playerData.noAds);
+
+            Relaunch();
+            int start = log.ToString().Length;
+            Type("wait 3", "tap crossPromoPanelController/closeButton", "tap marketButton", "tap returnButton");
+            Assert.Contains("GameController TitleState", States());
+            Assert.DoesNotContain("[Ads]", log.ToString().Substring(start).Replace("[Ads] initialized", ""));
+        }
+
+        [Fact]
         public void OfflineShowsNoConnectionUntilTryAgainFindsTheNetwork()
         {
             Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");

@@ -224,8 +224,8 @@ namespace GameStates
 
             initScreenController.Show();
 
-            // The catalog path signals twice: once from InitIAPSystem on success and once from
-            // Done after the chain ends.
+            // The catalog path signals twice: once from InitIAPSystem on success (from Catch on a
+            // failure) and once from Done after the chain ends.
             CatalogService.GetCatalog()
                 .Then(catalog =>
                 {
@@ -233,7 +233,11 @@ namespace GameStates
 
                     InitIAPSystem();
                 })
-                .Catch(Debug.LogException)
+                .Catch(ex =>
+                {
+                    Debug.LogException(ex);
+                    ToNextScreen();
+                })
                 .Done(catalog =>
                 {
                     ToNextScreen();
@@ -310,8 +314,8 @@ namespace GameStates
         }
 
         /// <summary>
-        /// Fills each catalog IAP item's store price from the store, then signals readiness; if the
-        /// store was already set up it signals at once.
+        /// Fills each catalog IAP item's store price from the store, then signals readiness, also
+        /// when the store fails; if the store was already set up it signals at once.
         /// </summary>
         private void InitIAPSystem()
         {
@@ -327,15 +331,22 @@ namespace GameStates
                         game.catalog.iapItems.ForEach(item =>
                         {
                             // FirstOrDefault gives null when the store lacks an item with this id,
-                            // which makes the next line throw.
+                            // which leaves the item at its starting price of zero.
                             CatalogIAPItem storeItem = storeItems.FirstOrDefault(i => i.id == item.id);
 
-                            item.storePrice = storeItem.storePrice;
+                            if (storeItem != null)
+                            {
+                                item.storePrice = storeItem.storePrice;
+                            }
                         });
 
                         ToNextScreen();
                     })
-                    .Catch(Debug.LogException);
+                    .Catch(ex =>
+                    {
+                        Debug.LogException(ex);
+                        ToNextScreen();
+                    });
             }
         }
     }
@@ -517,29 +528,34 @@ namespace GameStates
 	    /// </summary>
 	    private IEnumerator NoConnectionRoutine(Action OnSuccess, Action OnError)
 	    {
-	        WWW www = new WWW("https://google.com/");
-
-	        yield return www;
-
-	        if (www.error == null)
+	        using (WWW www = new WWW("https://google.com/"))
 	        {
-	            OnSuccess();
-	        }
-	        else
-	        {
-	            OnError();
+	            yield return www;
+
+	            if (www.error == null)
+	            {
+	                OnSuccess();
+	            }
+	            else
+	            {
+	                OnError();
+	            }
 	        }
 	    }
 
 	    /// <summary>
 	    /// Logs in with the configured device id; data loading starts only after a successful
-	    /// login, and a failure is only logged.
+	    /// login, and a failure is logged and offers to try again, as a lost connection does.
 	    /// </summary>
 	    private void GuestLogin()
 	    {
 	        LoginService.LoginWithCustomID(SingletonScriptableObject<Config>.Instance.deviceID)
 	            .Then(() => { gameController.ToDataInitState(); })
-	            .Catch(Debug.LogException);
+	            .Catch(ex =>
+	            {
+	                Debug.LogException(ex);
+	                gameController.ToNoConnectionState();
+	            });
 
 	        // Sent when the login is started, not when it succeeds.
 	        FirebaseSystem.LogEvent("guest_login");
@@ -577,11 +593,12 @@ namespace GameStates
         }
 
         /// <summary>
-        /// An interstitial is shown on leaving the shop only if nothing was bought this session.
+        /// An interstitial is shown on leaving the shop only if nothing was bought this session
+        /// and ads were not removed.
         /// </summary>
         public void OnReturnButtonClickEvent()
         {
-            if (!game.level.session.hasMadePurchase)
+            if (!game.level.session.hasMadePurchase && !game.player.playerData.noAds)
             {
                 SingletonMonoBehaviour<AdSystem>.Instance.ShowInterstitialVideo();
             }
@@ -819,13 +836,13 @@ namespace GameStates
 
         private void InitUI()
         {
-            // The banner respects noAds, but the interstitial below is shown either way.
+            // Neither the banner nor the interstitial is shown once ads are removed.
             if (!game.player.playerData.noAds)
             {
                 SingletonMonoBehaviour<AdSystem>.Instance.ShowBanner();
+
+	            SingletonMonoBehaviour<AdSystem>.Instance.ShowInterstitialVideo();
             }
-            
-	        SingletonMonoBehaviour<AdSystem>.Instance.ShowInterstitialVideo();
 			
 	        levelLoadScreenController.Init(game.contentData);
 

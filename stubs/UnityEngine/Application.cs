@@ -70,7 +70,7 @@ namespace UnityEngine
     }
 
     /// <summary>A web request that answers on the next frame: done, no error and empty content — or, with env var GAME_OFFLINE=1, the error of an offline device.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         public WWW(string url)
         {
@@ -90,5 +90,6 @@ namespace UnityEngine
         /// <summary>A blank image named after the address's last part.</summary>
         public Texture2D texture { get { return new Texture2D(8, 8, TextureFormat.RGBA32, false) { name = url.Substring(url.LastIndexOf('/') + 1) }; } }
         internal override bool keepWaiting { get { return !isDone; } }
+        public void Dispose() { }
     }
 }
