@@ -60,7 +60,7 @@ public class AIVehicleBehaviour : MonoBehaviour
             Disable();
         }
 
-        if (collider.gameObject.layer == (int)Enums.CollisionLayer.DeadZone)
+        else if (collider.gameObject.layer == (int)Enums.CollisionLayer.DeadZone)
         {
             Disable();
         }
@@ -144,7 +144,8 @@ public class AIVehicleBehaviour : MonoBehaviour
     IEnumerator DistanceFromTargetRoutine()
     {
         // Checks every 0.1 s and disables the vehicle once it is beyond aiVehicleRespawningRange
-        // from target. Init must set target before the first check.
+        // from target, which ends the checks until the next enable. Init must set target before
+        // the first check.
         while (gameObject.activeInHierarchy)
         {
             yield return new WaitForSeconds(0.1f);
@@ -152,6 +153,7 @@ public class AIVehicleBehaviour : MonoBehaviour
             if (GetDistanceToTarget() > SingletonScriptableObject<Config>.Instance.rulesData.aiVehicleRespawningRange)
             {
                 Disable();
+                yield break;
             }
         }
     }

@@ -297,7 +297,7 @@ public class AIVehicleController : MonoBehaviour
 		Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(-90, transform.up) * fwd * sideRayLength, Color.white);
 
 		// Sensors
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(25, transform.up) * fwd, out hit, wideRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(25, transform.up) * fwd, out hit, wideRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(25, transform.up) * fwd * wideRayLength, Color.red);
 			// Nearer hits steer harder: a hit at half the ray length gives -0.25, and one at the
@@ -311,7 +311,7 @@ public class AIVehicleController : MonoBehaviour
 			wideLeftSensorActive = false;
 		}
 
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-25, transform.up) * fwd, out hit, wideRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-25, transform.up) * fwd, out hit, wideRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(-25, transform.up) * fwd * wideRayLength, Color.red);
 			wideRightInput = Mathf.Lerp(0.5f, 0, hit.distance / wideRayLength);
@@ -323,7 +323,7 @@ public class AIVehicleController : MonoBehaviour
 			wideRightSensorActive = false;
 		}
 
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(7, transform.up) * fwd, out hit, tightRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(7, transform.up) * fwd, out hit, tightRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(7, transform.up) * fwd * tightRayLength, Color.red);
 			// Tight rays weigh twice the wide ones, up to ±1, since they point almost straight
@@ -337,7 +337,7 @@ public class AIVehicleController : MonoBehaviour
 			tightLeftSensorActive = false;
 		}
 
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-7, transform.up) * fwd, out hit, tightRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-7, transform.up) * fwd, out hit, tightRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(-7, transform.up) * fwd * tightRayLength, Color.red);
 			tightRightInput = Mathf.Lerp(1, 0, hit.distance / tightRayLength);
@@ -349,7 +349,7 @@ public class AIVehicleController : MonoBehaviour
 			tightRightSensorActive = false;
 		}
 
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(90, transform.up) * fwd, out hit, sideRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(90, transform.up) * fwd, out hit, sideRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(90, transform.up) * fwd * sideRayLength, Color.red);
 			// Side rays are short, 3 by default, and push the car sideways away from a wall it is
@@ -363,7 +363,7 @@ public class AIVehicleController : MonoBehaviour
 			sideLeftSensorActive = false;
 		}
 
-		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-90, transform.up) * fwd, out hit, sideRayLength, obstacleLayers) && !hit.collider.isTrigger && hit.transform.root != transform)
+		if (Physics.Raycast(sensorStartPos, Quaternion.AngleAxis(-90, transform.up) * fwd, out hit, sideRayLength, obstacleLayers) && !hit.collider.isTrigger && !hit.transform.IsChildOf(transform))
 		{
 			Debug.DrawRay(sensorStartPos, Quaternion.AngleAxis(-90, transform.up) * fwd * sideRayLength, Color.red);
 			sideRightInput = Mathf.Lerp(1, 0, hit.distance / sideRayLength);

@@ -66,13 +66,13 @@ public class AIVehiclesController : BaseMonoBehaviour
 
     public override void Hide()
     {
-        // Pending respawn timers are stopped too, so none of them adds to the spawn count after
-        // Hide.
+        // The listener goes first and pending respawn timers are stopped, so no timer adds to the
+        // spawn count after Hide.
+        RemoveListeners();
+
         StopAllCoroutines();
 
         DisableVehicles();
-
-        RemoveListeners();
     }
 
     //===========================================================================
@@ -113,9 +113,8 @@ public class AIVehiclesController : BaseMonoBehaviour
         // Clears vehicles left over from an earlier Show before the new ones are placed.
         DisableVehicles();
 
-        // The bound is read again on every pass while the loop decreases it, so only about half of
-        // vehiclesToSpawnAmount spawn here; for example, 4 gives 2 spawns.
-        for (int i = 0; i < stageData.vehiclesToSpawnAmount; i++)
+        // Spawns vehiclesToSpawnAmount vehicles, counting it down to zero.
+        for (int i = stageData.vehiclesToSpawnAmount; i > 0; i--)
         {
             SpawnVehicle(vehiclesPool.PopObject());
             stageData.DecreaseVehiclesToSpawnAmount(1);

@@ -72,9 +72,9 @@ public class GameplaySFXSystem
     {
         var isAnyCopVisible = IsAnyCopVisible(cops);
 
-        // The siren rearms only after cops leave view, so it sounds on a new sighting rather than
-        // every frame they stay visible.
-        if(!isAnyCopVisible && lastOneLifeSFXPlayTime + ONE_LIFE_SECS < Time.time)
+        // The siren rearms only after cops leave view, at least two seconds after it last sounded,
+        // so it sounds on a new sighting rather than every frame they stay visible.
+        if(!isAnyCopVisible && lastPoliceSirenSFXPlayTime + ONE_LIFE_SECS < Time.time)
         {
             noCops = true;
         }

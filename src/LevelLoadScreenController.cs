@@ -75,9 +75,10 @@ public class LevelLoadScreenController : BaseMonoBehaviour
 
         while (shownTips.Contains(contentData.tips[tipIndex].id))
         {
-            tipIndex++;
+            tipIndex = (tipIndex + 1) % contentData.tips.Count;
         }
 
+        shownTips.Add(contentData.tips[tipIndex].id);
         return tipIndex;
     }
 }

@@ -27,8 +27,12 @@ public class MineController : BaseMonoBehaviour
 
     public void Activate()
     {
-        // Each player trigger starts a new routine; nothing here stops several running at once.
-        StartCoroutine(ActivationRoutine());
+        // Only a mine not yet set off (both objects shown, as Show leaves them) starts the
+        // routine; while it blinks or after the blast one or both are hidden.
+        if (inactive.activeSelf && active.activeSelf)
+        {
+            StartCoroutine(ActivationRoutine());
+        }
     }
 
     private IEnumerator ActivationRoutine()
@@ -57,7 +61,7 @@ public class MineController : BaseMonoBehaviour
         ShowExplosionPS();
 
         // Polled every 0.1 s; Hide runs only after the explosion effect has finished.
-        while (explosionPS.isPlaying)
+        while (explosionPS != null && explosionPS.isPlaying)
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -99,7 +103,10 @@ public class MineController : BaseMonoBehaviour
             explosionPS = Instantiate(explosionPSPrefab, transform).GetComponent<ParticleSystem>();
         }
 
-        explosionPS.Play();
+        if (explosionPS != null)
+        {
+            explosionPS.Play();
+        }
     }
 
     private void ShowActive()

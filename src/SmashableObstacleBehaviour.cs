@@ -32,9 +32,9 @@ public class SmashableObstacleBehaviour : BaseMonoBehaviour
             // Creates a new effect instance on every hit, parented to the obstacle's parent rather
             // than to the obstacle.
             collisionPS = Instantiate(collisionPSPrefab, transform.position, transform.rotation, transform.parent).GetComponent<ParticleSystem>();
+            collisionPS.Play();
         }
 
-        collisionPS.Play();
         // The mesh vanishes at once while the effect plays. The object itself is hidden after the
         // wait.
         rend.enabled = false;
@@ -43,7 +43,8 @@ public class SmashableObstacleBehaviour : BaseMonoBehaviour
 
     IEnumerator WaitForPSRoutine()
     {
-        yield return new WaitForSeconds(collisionPS.time);
+        // Without an effect the obstacle is hidden on the next frame.
+        yield return new WaitForSeconds(collisionPS != null ? collisionPS.main.duration : 0f);
 
         Hide();
     }

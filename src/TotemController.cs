@@ -58,7 +58,10 @@ public class TotemController : BaseMonoBehaviour
         // Repeated activations are ignored.
         if (totemData.isActive) { return; }
 
-        totemOnController.Show();
+        if (totemOnController)
+        {
+            totemOnController.Show();
+        }
         totemOff.SetActive(false);
         ApplyActivationSystem();
     }

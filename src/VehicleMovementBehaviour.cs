@@ -116,9 +116,6 @@ public class VehicleMovementBehaviour : BaseMonoBehaviour
     {
         get
         {
-            if (cutGas)
-                return 0;
-
             return direction == 1 ? Mathf.Clamp01(brakeInput) : Mathf.Clamp01(gasInput);
         }
         set
@@ -360,10 +357,10 @@ public class VehicleMovementBehaviour : BaseMonoBehaviour
         if ((currentGear < (totalGears - 1)) && !isChangingGear && Speed >= (targetSpeedForGear[currentGear] * 0.7f) && frontLeftWheelCollider.rpm > 0)
             StartCoroutine(ChangingGear(currentGear + 1));
 
-        // Any gear above 0 that drops below half the previous gear's target speed is sent to gear
-        // -1, which SetCurrentGear maps to gear 0 with direction -1, not to currentGear - 1.
+        // Any gear above 0 that drops below half the previous gear's target speed shifts down one
+        // gear.
         if ((currentGear > 0) && !isChangingGear && Speed < (targetSpeedForGear[currentGear - 1] * 0.5f) && direction != -1)
-            StartCoroutine(ChangingGear(-1));
+            StartCoroutine(ChangingGear(currentGear - 1));
     }
 
     public void ApplySteerHelper()

@@ -60,7 +60,7 @@ namespace GameTests
             Assert.Equal(new[] { "3", "2", "1", "Go!" }, counts);
             Assert.Contains("inputPanelController: [leftButtonController] [rightButtonController]", Look());
             Assert.Contains("powerUpsPanelController: [pauseButton] [turboButton (off)]", Look());
-            Assert.Contains("lives 3/3, arrows to RedTotem GreenTotem BlueTotem, rivals 3", Look());
+            Assert.Contains("lives 3/3, arrows to RedTotem GreenTotem BlueTotem, rivals 5", Look());
             Assert.All(Rivals(), rival => Assert.True(rival.transform.position.z < Car.transform.position.z));
         }
 
@@ -233,6 +233,37 @@ namespace GameTests
             Assert.Equal(1, Game.level.play.lives.value);
             Type("wait 1");
             Assert.False(mine.activeSelf);
+        }
+
+        [Fact]
+        public void ASlowingRivalShiftsDownAGearAndOneFarAwayInSightLeavesOnceItsSoundEnds()
+        {
+            Drive();
+            AIVehicleBehaviour rival = Rivals().First();
+            VehicleMovementBehaviour movement = rival.GetComponent<VehicleMovementBehaviour>();
+            movement.currentGear = 1;
+            Type("wait 0.1");
+            Assert.Equal(new[] { 0, 1 }, new[] { movement.currentGear, movement.direction });
+
+            Transform cam = CameraController.Instance.cam.transform;
+            rival.transform.position = cam.position + cam.forward * 80f;
+            Assert.True(CameraController.Instance.IsVisible(rival.transform.position));
+            Type("wait 1.3");
+            Assert.False(rival.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AnObstacleWithoutItsEffectAndATotemWithoutItsLightStillDoTheirPart()
+        {
+            Drive();
+            Transform stage = LevelController.Instance.CurrentStageController.transform;
+            Wiring.Set(stage.Find("Obstacle").GetComponent<SmashableObstacleBehaviour>(), "collisionPSPrefab", null);
+            Wiring.Set(stage.Find("RedTotem").GetComponent<TotemController>(), "totemOnController", null);
+            Type("touch Obstacle", "wait 0.1", "touch RedTotem");
+            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.False(stage.Find("Obstacle").gameObject.activeSelf);
+            Assert.False(stage.Find("RedTotem/totemOff").gameObject.activeSelf);
+            Assert.Contains("arrows to GreenTotem BlueTotem", Look());
         }
 
         [Fact]

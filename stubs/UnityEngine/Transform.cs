@@ -23,6 +23,7 @@ namespace UnityEngine
         public Transform root { get { return parent_ == null ? this : parent_.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
+        public bool IsChildOf(Transform parent) { return this == parent || (parent_ != null && parent_.IsChildOf(parent)); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public Vector3 position
