@@ -116,6 +116,9 @@ public class VehicleMovementBehaviour : BaseMonoBehaviour
     {
         get
         {
+            if (cutGas)
+                return 0;
+
             return direction == 1 ? Mathf.Clamp01(brakeInput) : Mathf.Clamp01(gasInput);
         }
         set
