@@ -46,11 +46,11 @@ public class AdditiveValueTextBehaviour : BaseMonoBehaviour
 
     private IEnumerator AdditiveValueRoutine()
     {
-        // Steps of additionValue can overshoot: from 0 to 120 by 50 it shows 50, 100, 150. An
+        // Steps of additionValue stop at endValue: from 0 to 120 by 50 it shows 50, 100, 120. An
         // endValue at or below the start value skips counting and goes straight to the punch.
         while (endValue > currentValue)
         {
-            currentValue += additionValue;
+            currentValue = Mathf.Min(currentValue + additionValue, endValue);
             valueText.text = string.Format("{0:n0}", currentValue);
             // Each step waits at least one frame, so a very small waitTime still gives one step
             // per frame.

@@ -12,10 +12,16 @@ public class BounceOnClickBehaviour : MonoBehaviour
     [SerializeField]
     private float animationStrength = 1f;
 
+    private Tween tween;
+
     private void Awake()
     {
         button = GetComponent<Button>();
-        // Every click starts a new shake, even while an earlier one is still running.
-        button.onClick.AddListener(() => transform.DOShakeScale(animationTime, animationStrength));
+        // A click during a shake completes it first, so the new shake starts from the resting scale.
+        button.onClick.AddListener(() =>
+        {
+            tween?.Kill(true);
+            tween = transform.DOShakeScale(animationTime, animationStrength);
+        });
     }
 }

@@ -69,8 +69,14 @@ public class ButtonShakeBehaviour : BaseMonoBehaviour
         sequence.Rewind();
     }
 
+    private void OnDestroy()
+    {
+        sequence?.Kill();
+    }
+
     private void InitAnimation()
     {
+        sequence?.Kill();
         sequence = DOTween.Sequence();
 
         sequence
@@ -90,7 +96,8 @@ public class ButtonShakeBehaviour : BaseMonoBehaviour
                 .SetEase(ease)
             );
 
-        // -1 loops forever; the sequence is paused by Stop and Hide but never killed.
+        // -1 loops forever; the sequence is paused by Stop and Hide, and killed when the button is
+        // destroyed or built again.
         sequence.SetLoops(-1);
     }
 }

@@ -93,12 +93,12 @@ public class MarketPanelsController : BaseMonoBehaviour
             // Power-ups are priced in coins.
             MarketItemData marketItemData = new MarketItemData((powerUp.price.value <= player.coins.value ? MarketItemType.Available : MarketItemType.TooExpensive), powerUp);
 
-            // A level requirement overrides affordability; the description is written onto the
-            // shared catalog item, so it persists after this panel closes.
+            // A level requirement overrides affordability; the description is written onto a copy
+            // of the catalog item, so the catalog keeps its own for when the power-up unlocks.
             if (player.playerData.progressionData.PassedLevelsAmount < Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id.ToString()).passedLevelsAmount)
             {
                 marketItemData.type = MarketItemType.Locked;
-                marketItemData.item.description = "Locked Til Level " + Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id.ToString()).passedLevelsAmount;
+                marketItemData.item = new CatalogItem(powerUp.itemClass, powerUp.id, powerUp.displayName, "Locked Til Level " + Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id.ToString()).passedLevelsAmount) { price = powerUp.price };
             }
 
             items.Add(marketItemData);

@@ -3,21 +3,19 @@ using RSG.Promises;
 
 public class MarketPurchaseSystem
 {
-    private static Promise promise;
-
     public static Promise Apply(CatalogItem catalogItem, Player player) {
-        promise = new Promise();
+        Promise promise = new Promise();
 
         InventoryService.PurchaseItem(catalogItem.id, catalogItem.price.code, catalogItem.price.value)
             .Then(item => {
                 DecreasePlayerCurrency(catalogItem, player);
-                OnItemPurchased(catalogItem, item, player);
+                OnItemPurchased(catalogItem, item, player, promise);
             }).Catch(promise.Reject);
 
         return promise;
     }
 
-    private static void OnItemPurchased(CatalogItem catalogItem, Item item, Player player) {
+    private static void OnItemPurchased(CatalogItem catalogItem, Item item, Player player, Promise promise) {
         switch (catalogItem.itemClass) {
             case ItemClass.Vehicle:
                 player.inventory.vehicles.Add(item);
@@ -28,17 +26,16 @@ public class MarketPurchaseSystem
                 promise.Resolve();
                 break;
             case ItemClass.IAPItem:
-                OnIAPItemPurchased(catalogItem, item, player);
+                OnIAPItemPurchased(catalogItem, item, player, promise);
                 break;
             case ItemClass.CurrencyBundle:
                 player.IncreaseCurrency(((CatalogCurrencyBundle)catalogItem).currency);
-                InventoryService.ConsumeItem(item.instanceID, 1).Catch(promise.Reject);
-                promise.Resolve();
+                InventoryService.ConsumeItem(item.instanceID, 1).Then(promise.Resolve).Catch(promise.Reject);
                 break;
         }
     }
 
-    private static void OnIAPItemPurchased(CatalogItem catalogItem, Item item, Player player) {
+    private static void OnIAPItemPurchased(CatalogItem catalogItem, Item item, Player player, Promise promise) {
         CatalogIAPItem iAPItem = (CatalogIAPItem)catalogItem;
 
         switch (iAPItem.type) {

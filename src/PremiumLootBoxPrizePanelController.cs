@@ -31,8 +31,10 @@ public class PremiumLootBoxPrizePanelController : BaseMonoBehaviour
     {
         base.Hide();
 
-        // Stops a pending wait, so a panel hidden early never pops up later.
+        // Stops a pending wait, so a panel hidden early never pops up later, and drops the shown
+        // prize, so the next showing waits for its own.
         StopAllCoroutines();
+        prize = null;
 
         prizePanel.SetActive(false);
     }
@@ -56,21 +58,22 @@ public class PremiumLootBoxPrizePanelController : BaseMonoBehaviour
         prizeDescriptionText.text = prize.description;
         prizeImage.sprite = ResourcesSystem.Instance.GetPrizeThumbByID(prize.id);
 
-        ShowButtons(onClose);
+        ShowButtons();
     }
 
-    private void ShowButtons(Action onClose)
+    private void ShowButtons()
     {
-        returnButton.onClick.AddListener(() =>
-        {
-            onClose?.Invoke();
-            Hide();
-        });
+        // Removing first keeps repeated showings from stacking click handlers.
+        returnButton.onClick.RemoveListener(Close);
+        returnButton.onClick.AddListener(Close);
 
-        okButton.onClick.AddListener(() =>
-        {
-            onClose?.Invoke();
-            Hide();
-        });
+        okButton.onClick.RemoveListener(Close);
+        okButton.onClick.AddListener(Close);
+    }
+
+    private void Close()
+    {
+        onClose?.Invoke();
+        Hide();
     }
 }

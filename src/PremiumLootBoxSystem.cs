@@ -5,10 +5,8 @@ using RSG.Promises;
 
 public class PremiumLootBoxSystem
 {
-    private static Promise<Item> promise;
-
     public static Promise<Item> Apply(Player player, Catalog catalog) {
-        promise = new Promise<Item>();
+        Promise<Item> promise = new Promise<Item>();
 
         InventoryService.GetInventory().Then(inventory => {
             List<Item> possiblePrizes = inventory.GetNewPrizes(player.inventory.prizes);

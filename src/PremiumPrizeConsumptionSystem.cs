@@ -11,6 +11,9 @@ public class PremiumPrizeConsumptionSystem
 
     public static Promise Apply(Item prize, Player player, Catalog catalog) {
         promise = new Promise();
+        // One count is held until every consumption has started and released below, so a prize
+        // with nothing to consume still resolves, and a count left by an earlier failure is dropped.
+        prizesAmount = 1;
 
         CatalogPrize catalogPrize = catalog.GetPrizeByID(prize.id);
 
@@ -30,6 +33,8 @@ public class PremiumPrizeConsumptionSystem
             });
         }
 
+        ResolvePromise(player);
+
         return promise;
     }
 
@@ -45,6 +50,13 @@ public class PremiumPrizeConsumptionSystem
         prizesAmount++;
 
         List<CatalogItem> missingVehicles = catalog.vehicles.Where(vehicle => player.inventory.GetVehicleByID(vehicle.id) == null).ToList();
+
+        // A player who owns every vehicle gets none; the prize's other parts still resolve.
+        if (missingVehicles.Count == 0) {
+            ResolvePromise(player);
+            return;
+        }
+
         CatalogItem prizeVehicle = missingVehicles[UnityEngine.Random.Range(0, missingVehicles.Count)];
 
         UnityEngine.Debug.LogWarning("prizeVehicle " + prizeVehicle.id);

@@ -58,14 +58,15 @@ public class ScrollRectParallaxController : MonoBehaviour
                     }
                 }
 
+                // As on the vertical axis, the bounds map reversed, to the ends the interpolation reaches.
                 if (scrollRect.content.anchoredPosition.x < imageData.initialScrollRectValue)
                 {
-                    imageData.rectTransform.anchoredPosition = imageData.initialPosition;
+                    imageData.rectTransform.anchoredPosition = imageData.finalPosition;
                 }
 
                 if (scrollRect.content.anchoredPosition.x > imageData.finalScrollRectValue)
                 {
-                    imageData.rectTransform.anchoredPosition = imageData.finalPosition;
+                    imageData.rectTransform.anchoredPosition = imageData.initialPosition;
                 }
             }
             break;

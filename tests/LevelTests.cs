@@ -296,6 +296,9 @@ namespace GameTests
             Assert.Contains("music: Snow", Look());
             Assert.Equal("Stage01", LevelController.Instance.CurrentStageController.name);
             Assert.Equal(Vector3.zero, Car.transform.position);
+            // A snow level pays 75 coins, and the count stops at 75.
+            Type("wait 3.2", "touch RedTotem", "touch GreenTotem", "touch BlueTotem", "touch FinishZone", "wait 2.2");
+            Assert.Contains("prizePanelController: \"75\"", Look());
         }
 
         [Fact]

@@ -49,7 +49,13 @@ namespace GameTests
             Type("tap Level01", "wait 1");
             Assert.Contains("levelSelectedPanelController: \"0 / 3\" \"0 / 1\" [playButton] [closeButton]", Look());
             // Scrolled so that the panel, half its height above the button, comes into view.
-            Assert.Equal(-150f, UnityEngine.Object.FindObjectOfType<LevelSelectionScreenController>().GetComponentInChildren<ScrollRect>().content.anchoredPosition.y, 1);
+            UnityEngine.RectTransform content = UnityEngine.Object.FindObjectOfType<LevelSelectionScreenController>().GetComponentInChildren<ScrollRect>().content;
+            Assert.Equal(-150f, content.anchoredPosition.y, 1);
+            // A horizontal background, as the vertical one, stays where the scroll took it when the scroll passes a bound.
+            ScrollRectParallaxImageData background = UnityEngine.Object.FindObjectOfType<ScrollRectParallaxImageData>();
+            background.scrollRectAxis = Axis.Horizontal;
+            float[] y = new[] { 1f, -1f }.Select(x => { content.anchoredPosition = new UnityEngine.Vector2(x, -150f); Type("wait 0.1"); return background.rectTransform.anchoredPosition.y; }).ToArray();
+            Assert.Equal(y[0], y[1], 0);
 
             Type("tap closeButton");
             Assert.DoesNotContain("levelSelectedPanelController", Look());
@@ -121,9 +127,34 @@ namespace GameTests
                 Type("tap okButton");
                 Player server = Await(PlayerService.GetPlayer());
                 Assert.DoesNotContain("premiumLootBoxPanelController", Look());
-                Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1:n0}\"", server.coins.value, server.grims.value), Look());
+                // The market writes grims without a thousands separator.
+                Assert.Contains(string.Format("marketScreenController: \"{0:n0}\" \"{1}\"", server.coins.value, server.grims.value), Look());
                 Assert.Equal(server.inventory.vehicles.Count, Game.player.inventory.vehicles.Count);
             }
+        }
+
+        [Fact]
+        public void ThePremiumPrizePanelWaitsForEachNewPrizeAndClosesOnce()
+        {
+            ToTitle();
+            Type("tap marketButton", "tap premiumLootBoxButton");
+            PremiumLootBoxPrizePanelController panel = UnityEngine.Object.FindObjectOfType<PremiumLootBoxPanelController>().GetComponentInChildren<PremiumLootBoxPrizePanelController>(true);
+            int[] closes = new int[2];
+            foreach (int showing in new[] { 0, 1 })
+            {
+                // As an opened box does when the server's answer comes after the animation.
+                panel.Show(() => closes[showing]++);
+                Type("wait 0.2");
+                Assert.DoesNotContain("prizePanel:", Look());
+                CatalogPrize prize = Game.catalog.GetPrizesByType(PrizeType.Premium)[showing];
+                panel.SetPrize(prize);
+                Type("wait 0.2");
+                Assert.Contains("prizePanel: \"" + prize.displayName + "\"", Look());
+                Type("tap okButton");
+            }
+            Assert.Equal(new[] { 1, 1 }, closes);
+            // Closing the box ends its hold on the store's static purchase event.
+            Type("tap premiumLootBoxPanelController/returnButton");
         }
 
         [Fact]
@@ -172,7 +203,9 @@ namespace GameTests
             Assert.DoesNotContain("levelSelectedPanelController", Look());
 
             Give(CurrencyCode.CO, 120);
-            Type("tap marketButton", "tap powerUpsPanelButton");
+            // A second click while the first bounce runs still leaves the button at its own scale.
+            Type("tap marketButton", "tap powerUpsPanelButton", "wait 0.1", "tap powerUpsPanelButton", "wait 0.5");
+            Assert.Equal(UnityEngine.Vector3.one, UnityEngine.Object.FindObjectsOfType<Button>().Single(b => b.name == "powerUpsPanelButton").transform.localScale);
             Assert.Contains("item1: \"Turbo\" \"100\" \"A burst of speed for a few seconds.\" [buyButton]", Look());
             Assert.Contains("item2: \"Shield\" \"150\" \"Takes one hit for you.\" [buyButton (off)]", Look());
             Assert.Contains("item3: \"Bomb\" \"200\" \"Locked Til Level 4\" [buyButton (off)]", Look());

@@ -69,10 +69,9 @@ namespace GameTests
             CatalogItem vehicle = catalog.GetVehicleByID(VehicleID.Bulldog);
             CatalogIAPItem coins = catalog.iapItems.First(i => i.type == IAPItemType.CurrencyBundle);
             CatalogCurrencyBundle grimsPack = catalog.currencyBundles.First();
-            foreach (CatalogItem item in new[] { turbo, vehicle, coins, grimsPack })
-            {
-                Assert.Null(Answer(MarketPurchaseSystem.Apply(item, player)));
-            }
+            // Started together, as quick taps before the server answers; each answers its own caller.
+            Promise[] purchases = new[] { turbo, vehicle, coins, grimsPack }.Select(item => MarketPurchaseSystem.Apply(item, player)).ToArray();
+            Assert.All(purchases, purchase => Assert.Null(Answer(purchase)));
 
             int coinsLeft = 500 - turbo.price.value + coins.bundledCurrency.value - grimsPack.price.value;
             int grimsLeft = 600 - vehicle.price.value + grimsPack.currency.value;
@@ -134,6 +133,27 @@ namespace GameTests
             Assert.Equal(PrizeType.Premium, catalog.GetPrizeByID(prize.id).prizeType);
             Assert.DoesNotContain(player.inventory.prizes, p => p.instanceID == prize.instanceID);
             Assert.DoesNotContain(Await(PlayerService.GetPlayer()).inventory.prizes, p => p.instanceID == prize.instanceID);
+        }
+
+        [Fact]
+        public void PremiumPrizesResolveAfterAFailedOneAndOnceEveryVehicleIsOwned()
+        {
+            Catalog catalog = LogIn();
+            Player player = Await(PlayerService.GetPlayer());
+            Item wheels = new Item(ItemClass.Prize, "PremiumVehiclePrize", null, null, 1);
+
+            // The server session is lost, so buying the vehicle fails; the prizes after it do not wait on it.
+            UnityEngine.EngineLoop.Reset();
+            Assert.StartsWith("Must be logged in", Answer(PremiumPrizeConsumptionSystem.Apply(wheels, player, catalog)));
+            LogIn();
+            foreach (CatalogItem vehicle in catalog.vehicles)
+            {
+                Assert.Null(Answer(PremiumPrizeConsumptionSystem.Apply(wheels, player, catalog)));
+            }
+            Assert.Equal(catalog.vehicles.Count, player.inventory.vehicles.Count);
+
+            Assert.Null(Answer(PremiumPrizeConsumptionSystem.Apply(new Item(ItemClass.Prize, "PremiumJackpotPrize", null, null, 1), player, catalog)));
+            Assert.Equal(new[] { 2500, catalog.vehicles.Count }, new[] { player.coins.value, Await(PlayerService.GetPlayer()).inventory.vehicles.Count });
         }
 
         [Fact]

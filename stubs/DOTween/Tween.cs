@@ -86,6 +86,19 @@ namespace DG.Tweening
             if (!nested && !complete) DOTween.Add(this);
         }
 
+        /// <summary>Stops the tween for good; with complete, it first sets the target at its end values.</summary>
+        public void Kill(bool complete = false)
+        {
+            if (complete && !this.complete)
+            {
+                if (!started) { started = true; Startup(); }
+                Evaluate(1f);
+            }
+            playing = false;
+            this.complete = true;
+            DOTween.Remove(this);
+        }
+
         /// <summary>Puts the target back to its start values and pauses.</summary>
         public void Rewind()
         {
