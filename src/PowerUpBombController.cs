@@ -97,7 +97,7 @@ public class PowerUpBombController : BaseMonoBehaviour
         {
             // Only layer 10 colliders count, and each must have an AIVehicleBehaviour on itself or
             // a parent.
-            if (collider.gameObject.layer == 10)
+            if (collider.gameObject.layer == (int)Enums.CollisionLayer.Enemy)
             {
                 collider.GetComponentInParent<AIVehicleBehaviour>().Disable();
             }

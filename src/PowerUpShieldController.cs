@@ -12,7 +12,7 @@ public class PowerUpShieldController : BaseMonoBehaviour
     void OnTriggerEnter(Collider collider)
     {
         // Only layer 10 contacts fire the callback, and nothing happens while no callback is set.
-        if (collider.gameObject.layer == 10 && onTriggerEnter != null)
+        if (collider.gameObject.layer == (int)Enums.CollisionLayer.Enemy && onTriggerEnter != null)
         {
             onTriggerEnter();
         }

@@ -60,7 +60,7 @@ public class VehicleCollisionBehaviour : MonoBehaviour
 
         // Layer 10 counts as an enemy hit only while colliderMode is not OnlyTriggers; otherwise
         // the plain collision sound plays.
-        if (collision.gameObject.layer == 10 &&
+        if (collision.gameObject.layer == (int)Enums.CollisionLayer.Enemy &&
             colliderMode != ColliderMode.OnlyTriggers)
         {
             OnEnemyCollision();
@@ -85,7 +85,7 @@ public class VehicleCollisionBehaviour : MonoBehaviour
                 case 8://Collectable
                     CollectableTriggerEnterEvent(collider.transform.parent.GetComponent<CollectableController>().CollectableID);
                     break;
-                case 11://Totem
+                case (int)Enums.CollisionLayer.Totem:
                     TotemTriggerEnterEvent(collider.GetComponent<TotemController>().totemData.type);
                     break;
                 case 13://Finish
