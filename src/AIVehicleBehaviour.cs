@@ -108,7 +108,7 @@ public class AIVehicleBehaviour : MonoBehaviour
     {
         // This tag check is separate from the DeadZone layer check in OnTriggerEnter. Either one
         // disables the vehicle.
-        if (collider.gameObject.tag == "DeadZone")
+        if (collider.gameObject.tag == TagType.DeadZone.ToString())
         {
             return true;
         }

@@ -396,7 +396,7 @@ namespace LevelStates
         {
             // Grants the same prize ID as the completion grant, "<worldType
             // name>LevelCompletePrize", so finishing the video doubles the reward.
-            CatalogPrize prize = catalog.GetPrizeByID(level.worldType + "LevelCompletePrize");
+            CatalogPrize prize = catalog.GetPrizeByID(level.worldType + PrizeID.LevelCompletePrize.ToString());
             LevelCompletePrizeSystem.Apply(prize, player);
         }
 
