@@ -63,9 +63,9 @@ public class GameOverScreenController : BaseMonoBehaviour
     {
 		// Totems count only active entries out of a fixed 3; the chest is 1 or 0 out of 1, e.g. "2
 		// / 3" and "1 / 1".
-		totemsAmountText.text = play.totemsData.Where(data => data.isActive).Count() + TEXT_SEPARATOR + 3;
-		grimsAmountText.text = play.grims.Count() + TEXT_SEPARATOR + 3;
-        chestAmountText.text = ((play.chest == true) ? 1 : 0) + TEXT_SEPARATOR + 1;
+		totemsAmountText.text = play.totemsData.Where(data => data.isActive).Count() + TEXT_SEPARATOR + Config.TotalLevelTotemAmount;
+		grimsAmountText.text = play.grims.Count() + TEXT_SEPARATOR + Config.TotalLevelGrimsAmount;
+        chestAmountText.text = ((play.chest == true) ? 1 : 0) + TEXT_SEPARATOR + Config.TotalLevelChestsAmount;
     }
 
 	private IEnumerator TimerRoutine()

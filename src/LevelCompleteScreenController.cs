@@ -135,7 +135,7 @@ public class LevelCompleteScreenController : BaseMonoBehaviour
     private void ShowPlay(Play play)
     {
 		// Same fixed totals as the game over screen: 3 grims and 1 chest per level.
-		levelGrimsAmountText.text = play.grims.Count() + TEXT_SEPARATOR + 3;
-        levelChestAmountText.text = ((play.chest == true) ? 1 : 0) + TEXT_SEPARATOR + 1;
+		levelGrimsAmountText.text = play.grims.Count() + TEXT_SEPARATOR + Config.TotalLevelGrimsAmount;
+        levelChestAmountText.text = ((play.chest == true) ? 1 : 0) + TEXT_SEPARATOR + Config.TotalLevelChestsAmount;
     }
 }
