@@ -8,7 +8,7 @@ public class Level
     /// <summary>
     /// Levels are numbered in blocks of ten per world. For example, id 23 in world value 2 gives 3.
     /// </summary>
-    public int WorldLevelID { get { return (int)id - 10 * (int)worldType; } }
+    public int WorldLevelID { get { return (int)id - Config.TotalWorldStageAmount * (int)worldType; } }
     public VehicleID vehicleID; // vehicle to use for the level
     public LevelEndMode levelEndMode;
 
@@ -22,7 +22,7 @@ public class Level
         {
             // Takes the first world, in enum value order, whose block end exceeds the id (23 < 30
             // → world 2). If none matches, worldType stays unchanged.
-            if((int)levelID < ((int)worldType + 1) * 10)
+            if((int)levelID < ((int)worldType + 1) * Config.TotalWorldStageAmount)
             {
                 this.worldType = worldType;
                 break;

@@ -34,7 +34,7 @@ public class LevelController : SingletonStateMachine<LevelController>
     /// throws while worldController is unregistered, which is the case between
     /// UnRegisterWorldController and the next RegisterWorldController.
     /// </summary>
-    public StageController CurrentStageController => worldController.stageControllers[level.worldType > 0 ? (int)level.id % ((int)level.worldType * 10) : (int)level.id];
+    public StageController CurrentStageController => worldController.stageControllers[level.worldType > 0 ? (int)level.id % ((int)level.worldType * Config.TotalWorldStageAmount) : (int)level.id];
 
     public void Init()
     {
