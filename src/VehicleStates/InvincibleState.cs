@@ -41,7 +41,7 @@ namespace VehicleStates
         {
             // Braking above 0.1 cuts gas to zero; otherwise gas equals the invincibility ratio,
             // not 1.
-            InputSystem.Instance.inputData.gas = InputSystem.Instance.inputData.brake > ANIMATION_TIME ? 0.0f : (1.0f * Config.Instance.rulesData.invincibilityData.ratio);
+            InputSystem.Instance.inputData.gas = InputSystem.Instance.inputData.brake > 0.1f ? 0.0f : (1.0f * Config.Instance.rulesData.invincibilityData.ratio);
             vehicleMovementBehaviour.SetInput(InputSystem.Instance.inputData);
         }
 
