@@ -5,7 +5,7 @@ public class LevelCompletePrizeSystem
     public static bool CanApply(LevelData previousLevelData, LevelData currentLevelData)
     {
         // Compares status by its integer order, so the enum declaration order matters.
-        return (int)currentLevelData.status >= (int)LevelStatus.COMPLETED && (int)previousLevelData.status < (int)LevelStatus.COMPLETED;
+        return currentLevelData.status >= LevelStatus.COMPLETED && previousLevelData.status < LevelStatus.COMPLETED;
     }
 
     public static void Apply(CatalogPrize prize, Player player)
