@@ -34,7 +34,7 @@ public class LevelController : SingletonStateMachine<LevelController>
     /// throws while worldController is unregistered, which is the case between
     /// UnRegisterWorldController and the next RegisterWorldController.
     /// </summary>
-    public StageController CurrentStageController => worldController.stageControllers[level.worldType > 0 ? (int)level.id % ((int)level.worldType * 10) : (int)level.id];
+    public StageController CurrentStageController => worldController.stageControllers[level.worldType > 0 ? (int)level.id % ((int)level.worldType * Config.TotalWorldStageAmount) : (int)level.id];
 
     public void Init()
     {
@@ -396,7 +396,7 @@ namespace LevelStates
         {
             // Grants the same prize ID as the completion grant, "<worldType
             // name>LevelCompletePrize", so finishing the video doubles the reward.
-            CatalogPrize prize = catalog.GetPrizeByID(level.worldType + "LevelCompletePrize");
+            CatalogPrize prize = catalog.GetPrizeByID(level.worldType + PrizeID.LevelCompletePrize.ToString());
             LevelCompletePrizeSystem.Apply(prize, player);
         }
 
