@@ -67,11 +67,11 @@ public static class PlayerDataService
     {
         Dictionary<string, string> data = new Dictionary<string, string>();
 
-        data.Add("HasAcceptedPrivacy", playerData.hasAcceptedPrivacy.ToString());
-        data.Add("NoAds", playerData.noAds.ToString());
-        data.Add("AnalyticsData", JsonUtility.ToJson(playerData.analyticsData));
-        data.Add("SettingsData", JsonUtility.ToJson(playerData.settingsData));
-        data.Add("ProgressionData", JsonUtility.ToJson(playerData.progressionData));
+        data.Add(PlayerData.HAS_ACCEPTED_PRIVACY, playerData.hasAcceptedPrivacy.ToString());
+        data.Add(PlayerData.NO_ADS_KEY, playerData.noAds.ToString());
+        data.Add(PlayerData.ANALYTICS_DATA_KEY, JsonUtility.ToJson(playerData.analyticsData));
+        data.Add(PlayerData.SETTINGS_DATA_KEY, JsonUtility.ToJson(playerData.settingsData));
+        data.Add(PlayerData.PROGRESSION_DATA_KEY, JsonUtility.ToJson(playerData.progressionData));
 
         return data;
     }
@@ -81,35 +81,35 @@ public static class PlayerDataService
         PlayerData playerData = new PlayerData();
 
         UserDataRecord hasAcceptedPrivacy;
-        resultData.TryGetValue("HasAcceptedPrivacy", out hasAcceptedPrivacy);
+        resultData.TryGetValue(PlayerData.HAS_ACCEPTED_PRIVACY, out hasAcceptedPrivacy);
         if (hasAcceptedPrivacy != null)
         {
             playerData.hasAcceptedPrivacy = Convert.ToBoolean(hasAcceptedPrivacy.Value.ToString());
         }
 
         UserDataRecord noAds;
-        resultData.TryGetValue("NoAds", out noAds);
+        resultData.TryGetValue(PlayerData.NO_ADS_KEY, out noAds);
         if (noAds != null)
         {
             playerData.noAds = Convert.ToBoolean(noAds.Value.ToString());
         }
 
         UserDataRecord analyticsData;
-        resultData.TryGetValue("AnalyticsData", out analyticsData);
+        resultData.TryGetValue(PlayerData.ANALYTICS_DATA_KEY, out analyticsData);
         if (analyticsData != null)
         {
             playerData.analyticsData = JsonUtility.FromJson<AnalyticsData>(analyticsData.Value);
         }
 
         UserDataRecord settingsData;
-        resultData.TryGetValue("SettingsData", out settingsData);
+        resultData.TryGetValue(PlayerData.SETTINGS_DATA_KEY, out settingsData);
         if (settingsData != null)
         {
             playerData.settingsData = JsonUtility.FromJson<SettingsData>(settingsData.Value);
         }
 
         UserDataRecord progressionData;
-        resultData.TryGetValue("ProgressionData", out progressionData);
+        resultData.TryGetValue(PlayerData.PROGRESSION_DATA_KEY, out progressionData);
         if (progressionData != null)
         {
             playerData.progressionData = JsonUtility.FromJson<ProgressionData>(progressionData.Value);
