@@ -88,7 +88,7 @@ public class Catalog
 	{
 		return (from iapItem in iapItems
 				where iapItem.bundledCurrency != null && iapItem.bundledCurrency.code == currencyCode
-				select iapItem as CatalogIAPItem).ToList();
+				select iapItem).ToList();
 	}
 
 	public CatalogItem GetPowerUpByID(PowerUpID powerUpID)
