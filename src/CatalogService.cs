@@ -50,16 +50,16 @@ public static class CatalogService
 
         PlayFabClientAPI.GetCatalogItems(request, (result) =>
         {
-            PlayFab.ClientModels.CatalogItem playerFabItem = result.Catalog.FirstOrDefault((PlayFab.ClientModels.CatalogItem item) =>
+            PlayFab.ClientModels.CatalogItem playFabItem = result.Catalog.FirstOrDefault((PlayFab.ClientModels.CatalogItem item) =>
             {
                 return item.ItemId == id;
             });
 
             try
             {
-                if (playerFabItem != null)
+                if (playFabItem != null)
                 {
-                    promise.Resolve(CatalogItemFromPlayFabCatalogItem(playerFabItem));
+                    promise.Resolve(CatalogItemFromPlayFabCatalogItem(playFabItem));
                 }
                 else
                 {

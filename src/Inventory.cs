@@ -53,9 +53,9 @@ public class Inventory
     {
         // A new id stores the passed object itself. A known id raises the stored amount by exactly
         // one, whatever amount the passed item carries.
-        Item newPowerUp = GetPowerUpByID(powerUp.id);
+        Item storedPowerUp = GetPowerUpByID(powerUp.id);
 
-        if (newPowerUp == null)
+        if (storedPowerUp == null)
         {
             powerUps.Add(powerUp);
         }

@@ -65,14 +65,14 @@ public static class InventoryService
         return promise;
     }
 
-    public static Promise<Item> PurchaseItem(string itemID, CurrencyCode currencyCode, int prize)
+    public static Promise<Item> PurchaseItem(string itemID, CurrencyCode currencyCode, int price)
     {
         Promise<Item> promise = new Promise<Item>();
 
         PurchaseItemRequest request = new PurchaseItemRequest()
         {
             ItemId = itemID,
-            Price = prize,
+            Price = price,
             VirtualCurrency = currencyCode.ToString(),
             CatalogVersion = Config.Instance.catalogVersion
         };
@@ -105,24 +105,24 @@ public static class InventoryService
         {
             if (!string.IsNullOrEmpty(item.ItemClass))
             {
-                Item catalogItem = ItemFromPlayFabItem(item);
+                Item inventoryItem = ItemFromPlayFabItem(item);
 
-                switch (catalogItem.itemClass)
+                switch (inventoryItem.itemClass)
                 {
                     case ItemClass.Vehicle:
-                        inventory.vehicles.Add(catalogItem);
+                        inventory.vehicles.Add(inventoryItem);
                         break;
                     case ItemClass.PowerUp:
-                        inventory.SetPowerUp(catalogItem);
+                        inventory.SetPowerUp(inventoryItem);
                         break;
                     case ItemClass.Prize:
-                        inventory.prizes.Add(catalogItem);
+                        inventory.prizes.Add(inventoryItem);
                         break;
                     case ItemClass.LootBox:
-                        inventory.lootBoxes.Add(catalogItem);
+                        inventory.lootBoxes.Add(inventoryItem);
                         break;
                     case ItemClass.IAPItem:
-                        inventory.lootBoxes.Add(catalogItem);
+                        inventory.lootBoxes.Add(inventoryItem);
                         break;
                 }
             }

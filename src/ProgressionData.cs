@@ -36,9 +36,9 @@ public class ProgressionData
     // Others
     public bool IsLevelAvailable(LevelID levelID)
     {
-        LevelID levelIDLess1 = levelID - 1;
+        LevelID previousLevelID = levelID - 1;
 
-        LevelData levelData = GetLevelDataByLevelID(levelIDLess1);
+        LevelData levelData = GetLevelDataByLevelID(previousLevelID);
 
         // With no entry for the previous id (for example, the first level), this returns false.
         if (levelData == null || (levelData.status != LevelStatus.Passed && levelData.status != LevelStatus.Complete))

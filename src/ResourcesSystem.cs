@@ -110,9 +110,9 @@ public class ResourcesSystem : ScriptableObject
         return iapItemThumbs.FirstOrDefault(thumb => thumb.name == iapItemID);
     }
 
-    public Sprite GetCurrencyBundleThumbByID(string currencyCode)
+    public Sprite GetCurrencyBundleThumbByID(string currencyBundleID)
     {
-        return currencyBundleThumbs.FirstOrDefault(thumb => thumb.name == currencyCode);
+        return currencyBundleThumbs.FirstOrDefault(thumb => thumb.name == currencyBundleID);
     }
 
     public Sprite GetPrizeThumbByID(string prizeID)
