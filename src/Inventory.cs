@@ -61,8 +61,7 @@ public class Inventory
         }
         else
         {
-            Item currentPowerUp = GetPowerUpByID(powerUp.id);
-            currentPowerUp.amount += 1;
+            storedPowerUp.amount += 1;
         }
     }
 
