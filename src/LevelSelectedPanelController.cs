@@ -38,7 +38,7 @@ public class LevelSelectedPanelController : BaseMonoBehaviour
 
         rectTransform = GetComponent<RectTransform>();
 
-        playButton.onClick.AddListener(InvokeSelectButtonClickEvent);
+        playButton.onClick.AddListener(InvokePlayButtonClickEvent);
     }
 
     public void Show(LevelData levelData, Vector3 position)
@@ -63,7 +63,7 @@ public class LevelSelectedPanelController : BaseMonoBehaviour
         chestAmountText.text = (levelData.chest ? 1 : 0).ToString() + TEXT_SEPARATOR + 1;
     }
 
-    private void InvokeSelectButtonClickEvent()
+    private void InvokePlayButtonClickEvent()
     {
         // Sends the level last passed to Show.
         PlayButtonClickEvent.Invoke(levelData.id);
