@@ -22,7 +22,7 @@ public class SettingsPanelController : BaseMonoBehaviour
 
         musicToggleGroupController.Init(index => { OnMusicToggleGroupClickEvent(index); });
         sfxsToggleGroupController.Init(index => { OnSFXToggleGroupClickEvent(index); });
-        qualityToggleGroupController.Init(index => { OnQualityToggleGroupController(index); });
+        qualityToggleGroupController.Init(index => { OnQualityToggleGroupClickEvent(index); });
         returnButton.onClick.AddListener(Hide);
     }
 
@@ -92,7 +92,7 @@ public class SettingsPanelController : BaseMonoBehaviour
         }
     }
 
-    public void OnQualityToggleGroupController(int value)
+    public void OnQualityToggleGroupClickEvent(int value)
     {
         QualitySettings.SetQualityLevel(value);
     }
