@@ -34,8 +34,8 @@ public class TitleScreenController : BaseMonoBehaviour
     public delegate void ExtraCoinsButtonClickEventHandler();
     public static event ExtraCoinsButtonClickEventHandler ExtraCoinsButtonClickEvent = delegate {};
 
-    public delegate void IAPMarketButtonClickEventHandler();
-    public static event IAPMarketButtonClickEventHandler MarketButtonClickEvent = delegate {};
+    public delegate void MarketButtonClickEventHandler();
+    public static event MarketButtonClickEventHandler MarketButtonClickEvent = delegate {};
 
     /// <summary>
     /// Listeners are added, never removed, so calling Init twice would raise each event twice per
