@@ -59,8 +59,8 @@ public class LevelSelectedPanelController : BaseMonoBehaviour
     private void ShowLevelData()
     {
         // Fixed totals: two gems reads "2 / 3", a collected chest "1 / 1".
-        grimsAmountText.text = levelData.grims.Count().ToString() + TEXT_SEPARATOR + 3;
-        chestAmountText.text = (levelData.chest ? 1 : 0).ToString() + TEXT_SEPARATOR + 1;
+        grimsAmountText.text = levelData.grims.Count().ToString() + TEXT_SEPARATOR + Config.TotalLevelGrimsAmount;
+        chestAmountText.text = (levelData.chest ? 1 : 0).ToString() + TEXT_SEPARATOR + Config.TotalLevelChestsAmount;
     }
 
     private void InvokePlayButtonClickEvent()

@@ -45,8 +45,8 @@ public class PlayPanelController : BaseMonoBehaviour
     private void ShowPlayTexts()
     {
         // Shown against fixed totals: 3 totems, 3 grims, 1 chest.
-        totemsText.text = play.ActiveTotemAmount.ToString() + " / " + 3;
-        grimsText.text = play.grims.Count + " / " + 3;
-        chestsText.text = (play.chest ? 1 : 0) + " / " + 1;
+        totemsText.text = play.ActiveTotemAmount.ToString() + " / " + Config.TotalLevelTotemAmount;
+        grimsText.text = play.grims.Count + " / " + Config.TotalLevelGrimsAmount;
+        chestsText.text = (play.chest ? 1 : 0) + " / " + Config.TotalLevelChestsAmount;
     }
 }
