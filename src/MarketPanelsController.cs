@@ -95,10 +95,10 @@ public class MarketPanelsController : BaseMonoBehaviour
 
             // A level requirement overrides affordability; the description is written onto a copy
             // of the catalog item, so the catalog keeps its own for when the power-up unlocks.
-            if (player.playerData.progressionData.PassedLevelsAmount < Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id.ToString()).passedLevelsAmount)
+            if (player.playerData.progressionData.PassedLevelsAmount < Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id).passedLevelsAmount)
             {
                 marketItemData.type = MarketItemType.Locked;
-                marketItemData.item = new CatalogItem(powerUp.itemClass, powerUp.id, powerUp.displayName, "Locked Til Level " + Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id.ToString()).passedLevelsAmount) { price = powerUp.price };
+                marketItemData.item = new CatalogItem(powerUp.itemClass, powerUp.id, powerUp.displayName, "Locked Til Level " + Config.Instance.rulesData.GetRulesPowerUpDataByID(powerUp.id).passedLevelsAmount) { price = powerUp.price };
             }
 
             items.Add(marketItemData);
