@@ -38,7 +38,7 @@ public class LevelSelectedPanelController : BaseMonoBehaviour
 
         rectTransform = GetComponent<RectTransform>();
 
-        playButton.onClick.AddListener(InvokeSelectButtonClickEvent);
+        playButton.onClick.AddListener(InvokePlayButtonClickEvent);
     }
 
     public void Show(LevelData levelData, Vector3 position)
@@ -59,11 +59,11 @@ public class LevelSelectedPanelController : BaseMonoBehaviour
     private void ShowLevelData()
     {
         // Fixed totals: two gems reads "2 / 3", a collected chest "1 / 1".
-        grimsAmountText.text = levelData.grims.Count().ToString() + TEXT_SEPARATOR + 3;
-        chestAmountText.text = (levelData.chest ? 1 : 0).ToString() + TEXT_SEPARATOR + 1;
+        grimsAmountText.text = levelData.grims.Count().ToString() + TEXT_SEPARATOR + Config.TotalLevelGrimsAmount;
+        chestAmountText.text = (levelData.chest ? 1 : 0).ToString() + TEXT_SEPARATOR + Config.TotalLevelChestsAmount;
     }
 
-    private void InvokeSelectButtonClickEvent()
+    private void InvokePlayButtonClickEvent()
     {
         // Sends the level last passed to Show.
         PlayButtonClickEvent.Invoke(levelData.id);
